@@ -1,0 +1,7 @@
+namespace DataConvertor.ExcelImporter
+{
+    public class ExcellColumn : ExcellEntry
+    {
+        public int Idx = 1;
+    }
+}

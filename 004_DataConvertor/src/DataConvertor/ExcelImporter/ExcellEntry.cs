@@ -1,0 +1,10 @@
+using LateBindingApi.Excel;
+using CatalogLoader;
+
+namespace DataConvertor.ExcelImporter
+{
+    public class ExcellEntry
+    {
+        public ExcelHelper ExcelHelper = null;
+    }
+}
