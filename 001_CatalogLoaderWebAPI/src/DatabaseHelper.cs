@@ -251,6 +251,10 @@ namespace CatalogLoaderWebAPI
                     productAnswer.DynamicAttributesValues.Add(product.GetAttributeValue(kvp.Value));
                 }
 
+                if (accessType == AccessType.Free)
+                {
+                    productAnswer.DynamicAttributesInImage = new ProductTexts2Image().ProductAttributes2ImageString(product);
+                }
                 result.Items.Add(productAnswer);
             }
             catch (Exception e)

@@ -85,7 +85,7 @@ namespace CatalogLoaderWebAPI
         string Test();
 
         //do not delete
-        [OperationContract, WebGet(UriTemplate = "{file}/pat/jdoe")]
+        [OperationContract, WebGet(UriTemplate = "FileRequest?file={file}&extension={extension}")]
         Stream FileRequest(string file, string extension);
     }
 }
