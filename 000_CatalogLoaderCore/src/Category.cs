@@ -13,6 +13,7 @@ namespace CatalogLoaderCommon
         public string Name { get; set; }
         public Category Parent { get; private set; }
         public int Level { get; set; }
+        public bool IsDownloadable { get; set; } = true;
         public Dictionary<string, Category> SubCategories { get; } = new Dictionary<string, Category>();
         public List<Product> Products { get; } = new List<Product>();
 

@@ -96,7 +96,7 @@ namespace CatalogLoaderWebAPIUI
         }
 
         /// <summary>
-        /// Writes the full name of each checked node whose Tag is a Category, followed by "\n\r".
+        /// Writes the full name of the Category of each checked category node, followed by "\n\r".
         /// Any exception is swallowed, so a failed save is not reported.
         /// </summary>
         public void CheckedCategoriesSaveToFile()
@@ -110,7 +110,7 @@ namespace CatalogLoaderWebAPIUI
                 {
                     if (tn.Checked)
                     {
-                        Category cat = tn.Tag as Category;
+                        Category cat = (tn.Tag as CategoryCachedInfo)?.Category;
                         if (cat != null)
                         {
                             stb.AppendFormat("{0}\n\r", cat.GetFullName());
@@ -155,7 +155,7 @@ namespace CatalogLoaderWebAPIUI
                     GetAllNodes(alln, false);
                     foreach (System.Windows.Forms.TreeNode tn in alln)
                     {
-                        Category cat = tn.Tag as Category;
+                        Category cat = (tn.Tag as CategoryCachedInfo)?.Category;
                         if (cat != null)
                         {
                             if (all.Contains(cat.GetFullName()))
@@ -210,7 +210,7 @@ namespace CatalogLoaderWebAPIUI
         /// <summary>
         /// Marks the Category of every unchecked node, at any depth, as not downloadable. Checked
         /// nodes are left alone, so a flag cleared earlier is never set back here. Every node's Tag
-        /// is cast to Category.
+        /// is read as CategoryCachedInfo.
         /// </summary>
         public void ProcessUserCheckings()
         {
@@ -218,7 +218,7 @@ namespace CatalogLoaderWebAPIUI
             {
                 if (!node.Checked)
                 {
-                    Category cat = (Category)node.Tag;
+                    Category cat = ((CategoryCachedInfo)node.Tag).Category;
                     cat.IsDownloadable = false;
                 }
                 ProcessUserCheckingsSubnodes(node);
@@ -231,7 +231,7 @@ namespace CatalogLoaderWebAPIUI
             {
                 if (!node.Checked)
                 {
-                    Category cat = (Category)node.Tag;
+                    Category cat = ((CategoryCachedInfo)node.Tag).Category;
                     cat.IsDownloadable = false;
                 }
                 ProcessUserCheckingsSubnodes(node);

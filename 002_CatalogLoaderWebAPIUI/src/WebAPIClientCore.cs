@@ -3,7 +3,7 @@ namespace CatalogLoaderWebAPIUI
     using CatalogLoaderCommon;
     using CatalogLoaderWebAPI.JsonAnswerWrappers;
     using Newtonsoft.Json;
-    using RestSharp.Contrib;
+    using System.Web;
     using System;
     using System.Collections.Generic;
     using System.Net;

@@ -144,7 +144,7 @@ namespace CatalogLoaderWebAPIUI
             var productCategoriesAnswers = _core.ProductGet(ActiveDbId, ActiveCategoryId, ActiveProductId);
             foreach (var productAns in productCategoriesAnswers.Items)
             {
-                WebAPIClientCore.WebApiProduct2Product(productAns);
+                ret = WebAPIClientCore.WebApiProduct2Product(productAns);
                 break;
             }
             return ret;
@@ -284,9 +284,48 @@ namespace CatalogLoaderWebAPIUI
 
         }
 
+        /// <summary>
+        /// Imports the active database's export selection into a .clp catalog in the application data
+        /// folder: a checked category with no product ticked brings all its products, else the ticked ones.
+        /// </summary>
         private void ImportData()
         {
+            try
+            {
+                var root = Category.CreateRootCategory();
+                foreach (var categoryProducts in ActiveExportSelection.CategoryId2Products)
+                {
+                    var source = _rootCategory.GetCategoryList(false).First(c => c.ID == categoryProducts.Key);
+                    var category = ImportCategoryGet(root, source);
+                    var productIds = categoryProducts.Value.Count > 0 ? categoryProducts.Value
+                        : _core.ProductsGet(ActiveDbId, source.ID, "").Items.Select(p => p.Id).ToList();
+                    foreach (var productId in productIds)
+                    {
+                        foreach (var productAns in _core.ProductGet(ActiveDbId, source.ID, productId).Items)
+                        {
+                            category.Products.Add(WebAPIClientCore.WebApiProduct2Product(productAns));
+                        }
+                    }
+                }
+                var clpFile = System.IO.Path.Combine(UtilSmall.ApplicationDataDirectory, ActiveDbId + UtilSmall.TimeLabelGet() + ".clp");
+                CatalogLoader.DatabaseConverterHelper.ConvertCategory2Clp(root, clpFile, null);
+                LogView.MsgBoxInfo("Каталог сохранен в файл " + clpFile);
+            }
+            catch (Exception e)
+            {
+                LogView.MsgBoxStop(e.Message);
+            }
+        }
 
+        private static Category ImportCategoryGet(Category root, Category source)
+        {
+            if (source.Parent == null)
+            {
+                return root;
+            }
+            var parent = ImportCategoryGet(root, source.Parent);
+            Category category;
+            return parent.SubCategories.TryGetValue(source.Name, out category) ? category : parent.AddCategory(source.Name, source.ID);
         }
 
         private void treeViewCategories_DragEnter(object sender, DragEventArgs e)
