@@ -190,7 +190,7 @@ namespace DataConvertor
       {
         DataTable dt;
 
-        dt = ExcelReader.GetDataTable(fileName, false);
+        dt = TableRead(fileName, false);
 
         if (dt == null) return;
 
@@ -311,6 +311,18 @@ namespace DataConvertor
       }
     }
 
+    /// <summary>
+    /// Reads a .csv file with the encoding, header, delimiter, quote, escape and comment chosen above
+    /// (an empty box gives '\0', none), any other file as Excel; a preview takes the first 100 rows.
+    /// </summary>
+    DataTable TableRead(string fileName, bool returnAllData)
+    {
+      if (Path.GetExtension(fileName).ToLower() != ".csv")
+        return ExcelReader.GetDataTable(fileName, returnAllData);
+      return CsvParser.ParseCsv(fileName, ((CbItem)this.cbEncoding.SelectedItem).Value, this.cbHasHeader.Checked, this.Delimiter,
+        (this.tbQuote.Text + "\0")[0], (this.tbEscape.Text + "\0")[0], (this.tbComment.Text + "\0")[0], returnAllData ? 0 : 100);
+    }
+
     Dictionary<string, string> UserField2CatalogLoaderFieldName()
     {
       Dictionary<string, string> _clpFieldNames = new Dictionary<string, string>();
@@ -346,7 +358,7 @@ namespace DataConvertor
       {
         // The file is read again for the import. The importer gets the raw table, row 0 of the
         // grid as the rules, and the number of leading lines to skip.
-        var table = ExcelReader.GetDataTable(this.tbFileName.Text, true);
+        var table = TableRead(this.tbFileName.Text, true);
 
         simpleImporter.PriceUpdaterIsRun = this.PriceUpdaterIsRun;
 
