@@ -30,8 +30,24 @@ namespace CatalogLoaderCommon
         public string Weight { get { return GetAttributeValue("SYS_PRODUCT_WEIGHT"); } set { SetAttributeValue("SYS_PRODUCT_WEIGHT", value); } }
         public bool Available { get { return GetAttributeValue("SYS_PRODUCT_AVAILABLE") == "1"; } set { SetAttributeValue("SYS_PRODUCT_AVAILABLE", value ? "1" : "0"); } }
 
+        /// <summary>
+        /// False when SYS_PRODUCT_EXPORTABLE is "0": the product is not to be exported.
+        /// </summary>
+        public bool Exportable { get { return GetAttributeValue("SYS_PRODUCT_EXPORTABLE") != "0"; } set { SetAttributeValue("SYS_PRODUCT_EXPORTABLE", value ? "1" : "0"); } }
+
         public Dictionary<string, string> Images = new Dictionary<string, string>();
         public Dictionary<string, string> DynamicAttributes = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Takes the item's attributes.
+        /// </summary>
+        public void Init(AttributableItem item)
+        {
+            foreach (var attribute in item.Attributes)
+            {
+                SetAttributeValue(attribute.Key, attribute.Value);
+            }
+        }
 
         public Dictionary<string, string> ImagesGet()
         {

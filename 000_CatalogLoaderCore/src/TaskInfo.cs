@@ -40,6 +40,11 @@ namespace CatalogLoaderCommon
             Add("INFO", text);
         }
 
+        public void AddLogProduct(Product product, string text)
+        {
+            Add("PRODUCT", string.Format("{0} '{1}' {2} {3}", product.Art, product.Name, product.Price, text).TrimEnd());
+        }
+
         public bool CanContinue()
         {
             return true;

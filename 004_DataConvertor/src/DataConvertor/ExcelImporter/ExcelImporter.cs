@@ -355,6 +355,7 @@ namespace DataConvertor.ExcelImporter
             var updater = new CatalogLoaderDbUpdater();
             updater.m_webShopAccess = new WebShopAccessSettings();
             updater.m_webShopAccess.HttpTunnelLink = targetClp;
+            updater.CategoryProvider = provNew;
             updater.Init();
             updater.m_ti = m_ti;
             object x;
