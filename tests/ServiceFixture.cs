@@ -67,6 +67,19 @@ namespace Tests
             return root;
         }
 
+        /// <summary>
+        /// The whole tree of a .clp file, with the products.
+        /// </summary>
+        public static Category ReadClp(string file)
+        {
+            var provider = ProjectHelper.CreateNewEmbProviderSql();
+            provider.ClpFile = file;
+            Assert.True(provider.Init(out string error));
+            Assert.True(provider.GetRootCategory(true, out Category root, out error));
+            provider.Terminate(out error);
+            return root;
+        }
+
         public T Get<T>(string method)
         {
             using (var wc = new WebClient { Encoding = System.Text.Encoding.UTF8 })

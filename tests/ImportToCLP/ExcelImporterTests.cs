@@ -85,17 +85,7 @@ namespace Tests.ImportToCLP
         {
             importer.MainProcess(null, out object result);
             string clp = importer.m_ti.Log.Select(l => l.Substring(l.IndexOf(": ") + 2)).Last(l => l.EndsWith(".clp"));
-            return Read(clp).GetCategoryList(false).Select(c => c.GetFullName() + ": " + string.Join(",", c.Products.Select(p => p.Name))).ToArray();
-        }
-
-        private static Category Read(string clp)
-        {
-            var provider = ProjectHelper.CreateNewEmbProviderSql();
-            provider.ClpFile = clp;
-            Assert.True(provider.Init(out string error));
-            Assert.True(provider.GetRootCategory(true, out Category root, out error));
-            provider.Terminate(out error);
-            return root;
+            return ServiceFixture.ReadClp(clp).GetCategoryList(false).Select(c => c.GetFullName() + ": " + string.Join(",", c.Products.Select(p => p.Name))).ToArray();
         }
 
         [Fact]
@@ -211,7 +201,7 @@ public class CustomScript : CustomScriptBase
 
             var ti = new TaskInfo();
             ExcelImporter.ClpFileUpdate(ti, target, newClp);
-            var updated = Read(target);
+            var updated = ServiceFixture.ReadClp(target);
             Assert.Equal(new[] { "Электроника", "Электроника->Телефоны", "Электроника->Пустая", "Аксессуары" }, updated.GetCategoryList(false).Select(c => c.GetFullName()));
             Assert.Equal(new[] { "p1:90", "p2:", "p3:" }, updated.FindCategoryByPath("Электроника->Телефоны").Products.Select(p => p.ID + ":" + p.Price));
             Assert.Contains(ti.Log, l => l.EndsWith("1 categories added, 2 products added, 1 products updated"));

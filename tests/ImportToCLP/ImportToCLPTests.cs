@@ -94,12 +94,7 @@ namespace Tests.ImportToCLP
             {
                 return null;
             }
-            var provider = ProjectHelper.CreateNewEmbProviderSql();
-            provider.ClpFile = file;
-            Assert.True(provider.Init(out string error));
-            Assert.True(provider.GetRootCategory(true, out Category root, out error));
-            provider.Terminate(out error);
-            return root.GetCategoryList(false).SelectMany(c => c.Products).ToList();
+            return ServiceFixture.ReadClp(file).GetCategoryList(false).SelectMany(c => c.Products).ToList();
         }
 
         [Fact]

@@ -104,11 +104,7 @@ namespace Tests.WebApiUI
                 File.Delete(old);
             }
             Assert.Single(CloseModals(() => Field<ToolStripButton>(control, "toolStripButtonExport").PerformClick()));
-            var provider = ProjectHelper.CreateNewEmbProviderSql();
-            provider.ClpFile = Directory.GetFiles(UtilSmall.ApplicationDataDirectory, "shop_*.clp").Single();
-            Assert.True(provider.Init(out string error));
-            Assert.True(provider.GetRootCategory(true, out Category root, out error));
-            provider.Terminate(out error);
+            var root = ServiceFixture.ReadClp(Directory.GetFiles(UtilSmall.ApplicationDataDirectory, "shop_*.clp").Single());
             return root.SubCategories["Электроника"].SubCategories["Телефоны"].Products.Select(p => p.ID + ":" + p.Name).ToArray();
         }
 
