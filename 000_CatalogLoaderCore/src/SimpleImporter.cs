@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using CatalogLoaderCommon;
 
@@ -51,10 +50,6 @@ namespace CatalogLoader
                     {
                         string clpName;
                         product.SetAttributeValue(UserName2Clp.TryGetValue(attribute, out clpName) ? clpName : attribute, value);
-                        if (attribute == "SYS_PRODUCT_IMAGE_FULL")
-                        {
-                            product.ImageAdd(value, Path.GetFileName(value));
-                        }
                     }
                 }
                 if ((PriceUpdaterIsRun ? product.Art : product.Name).Length == 0)
@@ -69,42 +64,26 @@ namespace CatalogLoader
         }
 
         /// <summary>
-        /// Runs MainProcess from the window (or on a thread of its own), then raises OnTaskFinished and
-        /// shows the log as asked; logToFile also writes it next to the catalogs.
+        /// Runs MainProcess on the calling (window's) thread, then raises OnTaskFinished and shows the whole
+        /// log when asked for the outcome. A run in the background or into a log file is not offered here.
         /// </summary>
         public void RunStandartOnGui(LogViewMode logViewMode, bool inBackground, bool showLogOnSuccess, bool showLogOnError, bool logToFile)
         {
-            ThreadStart run = () =>
+            try
             {
-                try
-                {
-                    object result;
-                    MainProcess(null, out result);
-                    FinishedWithSuccess = true;
-                }
-                catch (Exception e)
-                {
-                    m_ti.AddLogError(e);
-                    FinishedWithSuccess = false;
-                }
-                OnTaskFinished?.Invoke(this);
-                string log = string.Join(Environment.NewLine, m_ti.Log);
-                if (logToFile)
-                {
-                    Util.WriteToFile(Path.Combine(UtilSmall.ApplicationDataDirectory, GetName() + UtilSmall.TimeLabelGet() + ".log"), log);
-                }
-                if (FinishedWithSuccess ? showLogOnSuccess : showLogOnError)
-                {
-                    LogView.MsgBoxInfo(log);
-                }
-            };
-            if (inBackground)
-            {
-                new Thread(run).Start();
+                object result;
+                MainProcess(null, out result);
+                FinishedWithSuccess = true;
             }
-            else
+            catch (Exception e)
             {
-                run();
+                m_ti.AddLogError(e);
+                FinishedWithSuccess = false;
+            }
+            OnTaskFinished?.Invoke(this);
+            if (FinishedWithSuccess ? showLogOnSuccess : showLogOnError)
+            {
+                LogView.MsgBoxInfo(string.Join(Environment.NewLine, m_ti.Log));
             }
         }
     }

@@ -10,21 +10,21 @@ namespace CatalogLoaderWebAPIUI
     public class ProductPageDlg : Form
     {
         public Product Product;
-        public readonly WebContentProductPageUserControl ProductPage = new WebContentProductPageUserControl { Dock = DockStyle.Fill };
+        private readonly WebContentProductPageUserControl _productPage = new WebContentProductPageUserControl { Dock = DockStyle.Fill };
 
         public ProductPageDlg()
         {
             Text = "Карточка товара";
             Width = 820;
             Height = 400;
-            Controls.Add(ProductPage);
+            Controls.Add(_productPage);
         }
 
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            ProductPage.Product = Product;
-            ProductPage.ShowProduct();
+            _productPage.Product = Product;
+            _productPage.ShowProduct();
         }
     }
 }

@@ -167,7 +167,7 @@ namespace Tests.ImportToCLP
                 Load(wrapper, Workbook(".xlsx", PriceList));
                 Map(wrapper, "SYS_PRODUCT_SKU", "", "SYS_PRODUCT_PRICE");
                 Assert.Null(Import(wrapper, out var messages));
-                Assert.Equal(new[] { SimpleWrapperText("ProductNameIsEmpty") }, messages);
+                Assert.Equal(new[] { CatalogLoaderCommon.ResourcesCulture.SimpleWrapperResources.SimpleWrapperResource.ProductNameIsEmpty }, messages);
 
                 wrapper.PriceUpdaterIsRun = true;
                 Load(wrapper, wrapper.tbFileName.Text);
@@ -255,11 +255,6 @@ namespace Tests.ImportToCLP
             Assert.Equal("Only xls*", Assert.Throws<Exception>(() => new ExcelReader().GetDataTable_old(TempFile(".csv"), true, false)).Message);
             var e = Assert.Throws<Exception>(() => new ExcelReader().GetDataTable_old(Workbook(".xls", PriceList), true, true));
             Assert.Equal("OleDb is not implemented.", e.Message);
-        }
-
-        private static string SimpleWrapperText(string name)
-        {
-            return (string)typeof(CatalogLoaderCommon.ResourcesCulture.SimpleWrapperResources.SimpleWrapperResource).GetProperty(name).GetValue(null);
         }
     }
 }
