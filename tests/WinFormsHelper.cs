@@ -22,6 +22,20 @@ namespace Tests
         }
 
         /// <summary>
+        /// Presses and releases the left mouse button at a point of the control, as the control's own
+        /// mouse handling sees a user's click.
+        /// </summary>
+        public static void MouseClick(Control control, int x, int y)
+        {
+            foreach (var name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+            {
+                control.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)
+                    .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
         /// Runs the action and closes each modal window it opens; returns those windows.
         /// </summary>
         public static List<Form> CloseModals(Action action)

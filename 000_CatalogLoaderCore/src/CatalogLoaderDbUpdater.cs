@@ -58,7 +58,7 @@ namespace CatalogLoader
                 if (target == null)
                 {
                     target = targetRoot.CreateSubcategoriesFromString(category.GetFullName());
-                    target.ID = category.ID;
+                    target.ID = targetRoot.GetUniqCategoryId().ToString();
                     categoriesAdded++;
                 }
                 foreach (var product in category.Products)

@@ -25,7 +25,7 @@ namespace CatalogLoaderCommon
         public string Quantity { get { return GetAttributeValue("SYS_PRODUCT_QUANTITY"); } set { SetAttributeValue("SYS_PRODUCT_QUANTITY", value); } }
         public string Size { get { return GetAttributeValue("SYS_PRODUCT_SIZE"); } set { SetAttributeValue("SYS_PRODUCT_SIZE", value); } }
         public string Tags { get { return GetAttributeValue("SYS_PRODUCT_TAGS"); } set { SetAttributeValue("SYS_PRODUCT_TAGS", value); } }
-        public string Url { get { return GetAttributeValue("SYS_PRODUCT_URL"); } set { SetAttributeValue("SYS_PRODUCT_URL", value); } }
+        public string Url { get { return GetAttributeValue("SYS_PRODUCT_ORIG_URL"); } set { SetAttributeValue("SYS_PRODUCT_ORIG_URL", value); } }
         public string UrlRewrite { get { return GetAttributeValue("SYS_PRODUCT_URL_REWRITE"); } set { SetAttributeValue("SYS_PRODUCT_URL_REWRITE", value); } }
         public string Weight { get { return GetAttributeValue("SYS_PRODUCT_WEIGHT"); } set { SetAttributeValue("SYS_PRODUCT_WEIGHT", value); } }
         public bool Available { get { return GetAttributeValue("SYS_PRODUCT_AVAILABLE") == "1"; } set { SetAttributeValue("SYS_PRODUCT_AVAILABLE", value ? "1" : "0"); } }
@@ -33,7 +33,7 @@ namespace CatalogLoaderCommon
         /// <summary>
         /// False when SYS_PRODUCT_EXPORTABLE is "0": the product is not to be exported.
         /// </summary>
-        public bool Exportable { get { return GetAttributeValue("SYS_PRODUCT_EXPORTABLE") != "0"; } set { SetAttributeValue("SYS_PRODUCT_EXPORTABLE", value ? "1" : "0"); } }
+        public bool Exportable { get { return GetAttributeValue("SYS_PRODUCT_EXPORTABLE") != "0"; } }
 
         public Dictionary<string, string> Images = new Dictionary<string, string>();
         public Dictionary<string, string> DynamicAttributes = new Dictionary<string, string>();

@@ -174,6 +174,7 @@ namespace CatalogLoaderWebAPIUI
             // treeViewCategories
             // 
             this.treeViewCategories.AllowDrop = true;
+            this.treeViewCategories.CheckBoxes = true;
             this.treeViewCategories.Dock = System.Windows.Forms.DockStyle.Fill;
             this.treeViewCategories.Location = new System.Drawing.Point(0, 21);
             this.treeViewCategories.Name = "treeViewCategories";

@@ -119,6 +119,7 @@ namespace CatalogLoaderWebAPIUI
             {
                 var rootCategoriesAnswers = _core.CategoriesGet(dbName, "root");
                 _rootCategory = Category.CreateRootCategory();
+                Db2ExportSelection.Remove(dbName);
                 foreach (var categoryAns in rootCategoriesAnswers.Items)
                 {
                     _rootCategory.AddCategory(categoryAns.Name, categoryAns.Id);
@@ -279,6 +280,7 @@ namespace CatalogLoaderWebAPIUI
 
         private void toolStripButtonExport_Click(object sender, EventArgs e)
         {
+            dataGridViewProducts.EndEdit();
             ImportData();
 
 

@@ -142,7 +142,7 @@ public class CustomScript : CustomScriptBase
     public override void RunProduct(RunProductScriptParameters p)
     {
         p.Product.Name = p.Category.Name + "" "" + p.Product.Name;
-        p.Product.Exportable = p.Product.Price != ""0"";
+        p.Product.SetAttributeValue(""SYS_PRODUCT_EXPORTABLE"", p.Product.Price == ""0"" ? ""0"" : ""1"");
     }
 }";
             Assert.Contains("Электроника->Телефоны: Телефоны Phone One", Run(importer));
@@ -196,7 +196,7 @@ public class CustomScript : CustomScriptBase
             var phones = newRoot.AddCategory("Электроника", "1").AddCategory("Телефоны", "2");
             phones.Products.Add(new Product { ID = "p1", Name = "Phone One", Price = "90" });
             phones.Products.Add(new Product { ID = "p3", Name = "Phone Three" });
-            newRoot.AddCategory("Аксессуары", "7").Products.Add(new Product { ID = "p4", Name = "Case" });
+            newRoot.AddCategory("Аксессуары", "3").Products.Add(new Product { ID = "p4", Name = "Case" });
             DatabaseConverterHelper.ConvertCategory2Clp(newRoot, newClp, null);
 
             var ti = new TaskInfo();
@@ -204,6 +204,8 @@ public class CustomScript : CustomScriptBase
             var updated = ServiceFixture.ReadClp(target);
             Assert.Equal(new[] { "Электроника", "Электроника->Телефоны", "Электроника->Пустая", "Аксессуары" }, updated.GetCategoryList(false).Select(c => c.GetFullName()));
             Assert.Equal(new[] { "p1:90", "p2:", "p3:" }, updated.FindCategoryByPath("Электроника->Телефоны").Products.Select(p => p.ID + ":" + p.Price));
+            Assert.Empty(updated.FindCategoryByPath("Электроника->Пустая").Products);
+            Assert.Equal("p4", updated.FindCategoryByPath("Аксессуары").Products.Single().ID);
             Assert.Contains(ti.Log, l => l.EndsWith("1 categories added, 2 products added, 1 products updated"));
         }
 

@@ -96,7 +96,11 @@ namespace Tests.WebApi
             Assert.Equal(new[] { "p1.jpg" }, item.ImageNames);
             Assert.Equal(new[] { "Цвет корпуса" }, item.DynamicAttributesNames);
             Assert.Equal(new[] { "black" }, item.DynamicAttributesValues);
-            Assert.True(System.Convert.FromBase64String(item.DynamicAttributesInImage).Length > 0);
+            using (var card = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(item.DynamicAttributesInImage))))
+            {
+                Assert.Equal(200, card.Width);
+                Assert.InRange(card.Height, 14 * 10, 14 * 30);
+            }
             var payed = _service.Get<ProductGetResult>("ProductGet?databaseId=shop&categoryId=2&productId=p1&accessType=1").Items.Single();
             Assert.Equal("", payed.DynamicAttributesInImage);
             Assert.True(_service.Get<ProductGetResult>("ProductGet?databaseId=shop&categoryId=2&productId=none").HasError);

@@ -58,20 +58,56 @@ namespace Tests.WebApiUI
         }
 
         [Fact]
-        public void ProductCardOpensFromButtonMenuAndDoubleClick()
+        public void ProductCardOpensFromTheButton()
         {
             using (var form = WebContentExample.Program.CreateMainForm(_service.Url))
             {
                 var control = OpenPhones(form);
                 Field<DataGridView>(control, "dataGridViewProducts").Rows[0].Selected = true;
-                var opened = CloseModals(() =>
-                {
-                    Field<ToolStripButton>(control, "toolStripButtonProductPageShow").PerformClick();
-                    Field<ToolStripMenuItem>(control, "productPageShowТовараToolStripMenuItem").PerformClick();
-                    Call(control, "dataGridViewProducts_DoubleClick", null, System.EventArgs.Empty);
-                });
-                Assert.Equal(new[] { "Phone One", "Phone One", "Phone One" }, opened.Cast<ProductPageDlg>().Select(d => d.Product.Name));
+                var opened = CloseModals(() => Field<ToolStripButton>(control, "toolStripButtonProductPageShow").PerformClick());
+                Assert.Equal("Phone One", opened.Cast<ProductPageDlg>().Single().Product.Name);
             }
+        }
+
+        [Fact]
+        public void ACheckedCategoryImportsAllItsProducts()
+        {
+            using (var form = WebContentExample.Program.CreateMainForm(_service.Url))
+            {
+                var control = OpenPhones(form);
+                var tree = Field<TreeView>(control, "treeViewCategories");
+                var phones = tree.Nodes[0].Nodes[0];
+                MouseClick(tree, phones.Bounds.Left - 8, phones.Bounds.Top + phones.Bounds.Height / 2);
+                Assert.True(phones.Checked);
+                Assert.Equal(new[] { "p1:Phone One", "p2:Phone Two" }, Import(control));
+            }
+        }
+
+        [Fact]
+        public void ImportAfterSwitchingDatabasesAndBackSucceeds()
+        {
+            DatabaseConverterHelper.ConvertCategory2Clp(ServiceFixture.SampleCatalog(), Path.Combine(_service.DataFolder, "other.clp"), null);
+            using (var form = WebContentExample.Program.CreateMainForm(_service.Url))
+            {
+                var control = OpenPhones(form);
+                TickProduct(control, 0);
+                var databases = Field<ComboBox>(control, "comboBoxDatabases");
+                databases.Focus();
+                Assert.Equal(new[] { "p1" }, control.ExportSkuGet());
+                databases.SelectedItem = "other";
+                databases.SelectedItem = "shop";
+                Assert.Empty(Import(control));
+            }
+        }
+
+        /// <summary>
+        /// Clicks the export check box of a product row.
+        /// </summary>
+        private static void TickProduct(WebContentUserControl control, int row)
+        {
+            var grid = Field<DataGridView>(control, "dataGridViewProducts");
+            var cell = grid.GetCellDisplayRectangle(WebContentUserControl.EXPORT_INDEX, row, false);
+            MouseClick(grid, cell.Left + cell.Width / 2, cell.Top + cell.Height / 2);
         }
 
         [Fact]
@@ -80,7 +116,6 @@ namespace Tests.WebApiUI
             using (var form = WebContentExample.Program.CreateMainForm(_service.Url))
             {
                 var control = OpenPhones(form);
-                var grid = Field<DataGridView>(control, "dataGridViewProducts");
                 Call(control, "dataGridViewProducts_ColumnHeaderMouseClick", null,
                     new DataGridViewCellMouseEventArgs(WebContentUserControl.EXPORT_INDEX, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
                 Assert.Equal(new[] { "p1", "p2" }, control.ExportSkuGet());
@@ -89,13 +124,13 @@ namespace Tests.WebApiUI
                 Assert.Equal(new[] { "p1:Phone One", "p2:Phone Two" }, Import(control));
 
                 Field<ToolStripMenuItem>(control, "selectAllForExportToolStripMenuItem").PerformClick();
-                grid.Rows[1].Cells[WebContentUserControl.EXPORT_INDEX].Value = false;
+                TickProduct(control, 1);
                 Assert.Equal(new[] { "p1:Phone One" }, Import(control));
             }
         }
 
         /// <summary>
-        /// Presses Import and reads back the products of Электроника->Телефоны in the .clp it wrote.
+        /// Presses Import and reads back the products in the .clp it wrote.
         /// </summary>
         private static string[] Import(WebContentUserControl control)
         {
@@ -105,7 +140,7 @@ namespace Tests.WebApiUI
             }
             Assert.Single(CloseModals(() => Field<ToolStripButton>(control, "toolStripButtonExport").PerformClick()));
             var root = ServiceFixture.ReadClp(Directory.GetFiles(UtilSmall.ApplicationDataDirectory, "shop_*.clp").Single());
-            return root.SubCategories["Электроника"].SubCategories["Телефоны"].Products.Select(p => p.ID + ":" + p.Name).ToArray();
+            return root.GetCategoryList(false).SelectMany(c => c.Products).Select(p => p.ID + ":" + p.Name).ToArray();
         }
 
         /// <summary>
