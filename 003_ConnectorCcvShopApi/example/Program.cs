@@ -24,6 +24,11 @@ namespace ShopApiExample
             };
             var attributes = new AttributesContext();
             var size = attributes.Post(null, new AttributesTemplate { name = "Size", type = "option_menu" }).Result;
+            if (size == null)
+            {
+                Console.WriteLine("The shop refused the call: check the address and the keys.");
+                return;
+            }
             Console.WriteLine("Created attribute {0} '{1}'", size.id, size.name);
             var values = new AttributeValuesContext();
             values.Post(null, size.id, new AttributeValuesTemplate { name = "XL", default_price = 2.5 }).Wait();
