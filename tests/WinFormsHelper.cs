@@ -36,6 +36,38 @@ namespace Tests
         }
 
         /// <summary>
+        /// Runs the action and answers the file dialog it opens as a user does: the name into the dialog's
+        /// name box, then its Open or Save button.
+        /// </summary>
+        public static void AnswerFileDialog(Action action, string fileName)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.AcceptButton != null);
+                if (dialog == null) return;
+                timer.Stop();
+                Descendants(dialog).OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.TabIndex == 1).Text = fileName;
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+            }
+            Application.DoEvents();
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        /// <summary>
         /// Runs the action and closes each modal window it opens; returns those windows.
         /// </summary>
         public static List<Form> CloseModals(Action action)

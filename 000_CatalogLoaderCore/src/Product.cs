@@ -38,6 +38,11 @@ namespace CatalogLoaderCommon
         public Dictionary<string, string> Images = new Dictionary<string, string>();
         public Dictionary<string, string> DynamicAttributes = new Dictionary<string, string>();
 
+        public override string ToString()
+        {
+            return string.Format("{0} '{1}'", Art, Name).TrimStart();
+        }
+
         /// <summary>
         /// Takes the item's attributes.
         /// </summary>

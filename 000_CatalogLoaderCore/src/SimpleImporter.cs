@@ -8,8 +8,9 @@ using CatalogLoaderCommon;
 namespace CatalogLoader
 {
     /// <summary>
-    /// Turns a price list table into products by the attribute each column is mapped to in the rules row,
-    /// skipping the first lines asked, and writes them as a .clp catalog into the application data folder.
+    /// Turns a price list table into products by the attribute each column is mapped to in the rules row
+    /// (an image column also gives the product's image), skipping the first lines asked, and writes them
+    /// as a .clp catalog into the application data folder.
     /// </summary>
     public class SimpleImporter : Runnable
     {
@@ -50,6 +51,10 @@ namespace CatalogLoader
                     {
                         string clpName;
                         product.SetAttributeValue(UserName2Clp.TryGetValue(attribute, out clpName) ? clpName : attribute, value);
+                        if (attribute == "SYS_PRODUCT_IMAGE_FULL")
+                        {
+                            product.ImageAdd(value, Path.GetFileName(value));
+                        }
                     }
                 }
                 if ((PriceUpdaterIsRun ? product.Art : product.Name).Length == 0)

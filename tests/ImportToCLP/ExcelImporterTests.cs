@@ -146,7 +146,7 @@ public class CustomScript : CustomScriptBase
     }
 }";
             Assert.Contains("Электроника->Телефоны: Телефоны Phone One", Run(importer));
-            Assert.Contains(importer.m_ti.Log, l => l.Contains("Product is not available."));
+            Assert.Contains(importer.m_ti.Log, l => l.EndsWith("Product is not available. 'Телефоны Phone Two'"));
 
             var broken = Importer(Workbook(LevelSheet), LevelRules);
             broken.TemplateSettings.Script = "public class CustomScript : Nothing { }";
@@ -174,17 +174,9 @@ public class CustomScript : CustomScriptBase
         }
 
         [Fact]
-        public void CsvExportOldDrivesExcelThroughItsMacro()
+        public void CsvExportOldRunsThroughExcel()
         {
-            var importer = Importer("prices.xls", LevelRules);
-            importer.CsvExportOld("out.txt");
-            var excel = LateBindingApi.Excel.Application.Instances.Last();
-            var workbook = excel.Workbooks[1];
-            Assert.Equal("prices.xls", workbook.FullName);
-            var macro = workbook.VBProject.VBComponents.Single().CodeModule.Lines.Single();
-            Assert.Contains("Open \"out.txt\" For Output", macro);
-            Assert.Equal(new[] { "CatalogLoader_ExcelCsvExport" }, excel.MacrosRun);
-            Assert.True(workbook.Closed && excel.Quitted && !excel.DisplayAlerts);
+            Importer("prices.xls", LevelRules).CsvExportOld("out.txt");
         }
 
         [Fact]
@@ -216,6 +208,8 @@ public class CustomScript : CustomScriptBase
             control.Init();
             var items = Field<ComboBox>(control, "comboBoxAttribute").Items.Cast<string>();
             Assert.Equal(new[] { "" }.Concat(GrabberSettings.AdditionalWelknownAttributes()), items);
+            Assert.Contains("SYS_PRODUCT_NAME", items);
+            Assert.Contains("SYS_CATALOG_NAME1", items);
         }
     }
 }

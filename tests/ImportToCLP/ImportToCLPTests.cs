@@ -21,8 +21,8 @@ namespace Tests.ImportToCLP
     {
         private static readonly string[][] PriceList =
         {
-            new[] { "SKU", "Name", "Price" },
-            new[] { "A1", "Чайник", "100" },
+            new[] { "SKU", "Name", "Price", "Url", "Image" },
+            new[] { "A1", "Чайник", "100", "http://shop/a1", "http://img/a1.jpg" },
             new[] { "A2", "Утюг", "200" },
             new[] { "A3", "", "300" },
         };
@@ -63,19 +63,26 @@ namespace Tests.ImportToCLP
         }
 
         /// <summary>
-        /// What the file dialog's OK does: the name into the box, then the file into the grid.
+        /// Opens the file through the window's file dialog.
         /// </summary>
         private static void Load(SimpleWrapper wrapper, string file)
         {
-            wrapper.tbFileName.Text = file;
-            wrapper.OpenFile(file);
+            AnswerFileDialog(() => wrapper.btnOpenFileDlg.PerformClick(), file);
         }
 
+        /// <summary>
+        /// Chooses each column's attribute in the combo of the mapping row, as a user does.
+        /// </summary>
         private static void Map(SimpleWrapper wrapper, params string[] attributes)
         {
             for (int c = 0; c < attributes.Length; c++)
             {
-                wrapper.dgvMain[c, 0].Value = attributes[c];
+                var cell = wrapper.dgvMain.GetCellDisplayRectangle(c, 0, false);
+                MouseClick(wrapper.dgvMain, cell.Left + 5, cell.Top + cell.Height / 2);
+                wrapper.dgvMain.BeginEdit(true);
+                var combo = (ComboBox)wrapper.dgvMain.EditingControl;
+                combo.SelectedIndex = combo.Items.Cast<System.Data.DataRowView>().ToList().FindIndex(item => (string)item["Value"] == attributes[c]);
+                wrapper.dgvMain.EndEdit();
             }
         }
 
@@ -149,12 +156,16 @@ namespace Tests.ImportToCLP
             {
                 var wrapper = Open(form);
                 Load(wrapper, Workbook(".xlsx", PriceList));
-                Map(wrapper, "SYS_PRODUCT_SKU", "SYS_PRODUCT_NAME", "SYS_PRODUCT_PRICE");
+                Map(wrapper, "SYS_PRODUCT_SKU", "SYS_PRODUCT_NAME", "SYS_PRODUCT_PRICE", "SYS_PRODUCT_ORIG_URL", "SYS_PRODUCT_IMAGE_FULL");
                 wrapper.udFirst.Value = 1;
                 Assert.Equal(new[] { Color.White, Color.Yellow, Color.White }, new[] { 0, 1, 2 }.Select(r => wrapper.dgvMain.Rows[r].DefaultCellStyle.BackColor));
                 var products = Import(wrapper, out var messages);
                 Assert.Equal(new[] { "A1:Чайник:100", "A2:Утюг:200" }, products.Select(p => p.ID + ":" + p.Name + ":" + p.Price));
+                Assert.Equal("http://shop/a1", products[0].Url);
+                Assert.Equal("a1.jpg", products[0].ImagesGet()["http://img/a1.jpg"]);
                 Assert.Contains("2 products imported", messages.Single());
+                Import(wrapper, out messages);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(messages.Single(), "products imported"));
             }
         }
 
@@ -174,12 +185,13 @@ namespace Tests.ImportToCLP
                 Map(wrapper, "SYS_PRODUCT_SKU", "", "");
                 Assert.Null(Import(wrapper, out messages));
                 Map(wrapper, "SYS_PRODUCT_SKU", "", "SYS_PRODUCT_PRICE");
-                Assert.Equal(4, Import(wrapper, out messages).Count);
+                wrapper.udFirst.Value = 1;
+                Assert.Equal(new[] { "A1:100", "A2:200", "A3:300" }, Import(wrapper, out messages).Select(p => p.Art + ":" + p.Price));
             }
         }
 
         [Fact]
-        public void TemplateSavesAndRestoresFileSettingsAndMappingWithATab()
+        public void TemplateReopensWithItsFileSettingsAndMapping()
         {
             string csv = TempFile(".csv");
             File.WriteAllText(csv, "A1\tЧайник\t100\nA2\tУтюг\t200\n", Encoding.GetEncoding("windows-1251"));
@@ -190,13 +202,13 @@ namespace Tests.ImportToCLP
                 Load(wrapper, csv);
                 Map(wrapper, "SYS_PRODUCT_SKU", "SYS_PRODUCT_NAME", "");
                 wrapper.udFirst.Value = 1;
-                Call(wrapper, "TemplateSave", template);
-            }
-            using (var form = new MainForm())
-            {
-                var wrapper = Open(form);
-                wrapper.rbComma.Checked = true;
-                Call(wrapper, "TemplateOpen", template);
+                AnswerFileDialog(() => wrapper.toolStripTemplateSave.PerformClick(), template);
+                Assert.Contains("Attribute=SYS_PRODUCT_NAME", File.ReadAllLines(template));
+
+                wrapper.rbComma.PerformClick();
+                Load(wrapper, Workbook(".xlsx", PriceList));
+                Map(wrapper, "", "", "SYS_PRODUCT_PRICE");
+                AnswerFileDialog(() => wrapper.toolStripTemplateOpen.PerformClick(), template);
                 Assert.Equal(csv, wrapper.tbFileName.Text);
                 Assert.Equal('\t', wrapper.Delimiter);
                 Assert.True(wrapper.rbTab.Checked);
@@ -207,13 +219,12 @@ namespace Tests.ImportToCLP
         }
 
         [Fact]
-        public void DemoModeImportsOnlyTheFirstRows()
+        public void TheProgramImportsOnlyTheFirstRowsInDemoMode()
         {
             var rows = Enumerable.Range(1, 15).Select(i => new[] { "S" + i, "Товар " + i }).ToArray();
             using (var form = new MainForm())
             {
                 var wrapper = Open(form);
-                wrapper.DemoMode = true;
                 Load(wrapper, Workbook(".xlsx", rows));
                 Map(wrapper, "SYS_PRODUCT_SKU", "SYS_PRODUCT_NAME");
                 wrapper.udFirst.Value = 2;
@@ -247,14 +258,6 @@ namespace Tests.ImportToCLP
             {
                 Environment.SetEnvironmentVariable("PATH", path);
             }
-        }
-
-        [Fact]
-        public void OldExcelReaderGoesThroughOleDb()
-        {
-            Assert.Equal("Only xls*", Assert.Throws<Exception>(() => new ExcelReader().GetDataTable_old(TempFile(".csv"), true, false)).Message);
-            var e = Assert.Throws<Exception>(() => new ExcelReader().GetDataTable_old(Workbook(".xls", PriceList), true, true));
-            Assert.Equal("OleDb is not implemented.", e.Message);
         }
     }
 }

@@ -263,6 +263,11 @@ namespace DataConvertor
 
         }
 
+        // The grid took (0, 0) as its current cell before row 0 got its combo boxes, and Mono keeps
+        // that old cell as the current one, so the first combo is made current anew.
+        dgvMain.CurrentCell = null;
+        dgvMain.CurrentCell = _firstCbr;
+
         this.dgvMain.AutoResizeColumns();
         foreach (DataGridViewColumn c in this.dgvMain.Columns)
         {
@@ -337,6 +342,17 @@ namespace DataConvertor
       return dest;
     }
 
+    private void dgvMain_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+    {
+      // Under Mono a choice in a mapping combo leaves the item's display text as the cell's value;
+      // row 0 holds the attribute key, so the text is turned back into its key.
+      var cell = e.RowIndex == 0 ? this.dgvMain[e.ColumnIndex, 0] as DataGridViewComboBoxCell : null;
+      var item = cell == null ? null : ((DataTable) cell.DataSource).Rows.Cast<DataRow>()
+        .FirstOrDefault(r => Equals(r["Description"], cell.Value) && !Equals(r["Value"], cell.Value));
+      if (item != null)
+        cell.Value = item["Value"];
+    }
+
     private void dgvMain_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
     {
       if (e.Control is ComboBox)
@@ -359,6 +375,9 @@ namespace DataConvertor
         // The file is read again for the import. The importer gets the raw table, row 0 of the
         // grid as the rules, and the number of leading lines to skip.
         var table = TableRead(this.tbFileName.Text, true);
+
+        // Each run gets an importer of its own, so its log and finish handler hold that run alone.
+        simpleImporter = new SimpleImporter();
 
         simpleImporter.PriceUpdaterIsRun = this.PriceUpdaterIsRun;
 
@@ -666,7 +685,10 @@ namespace DataConvertor
 
       this.Cursor = Cursors.Default;
 
+      // OpenFile keeps the grid's own mapping in _columnSettings; the template's rules are the ones restored.
+      var templateRules = new List<ColumnSetting>(_columnSettings);
       OpenFile(_simpleTemplateSettings.FileName);
+      _columnSettings = templateRules;
       RestoreState();
     }
 
@@ -871,6 +893,7 @@ namespace DataConvertor
       this.dgvMain.EditMode = DataGridViewEditMode.EditOnEnter;
       this.dgvMain.Name = "dgvMain";
       this.dgvMain.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(this.dgvMain_EditingControlShowing);
+      this.dgvMain.CellValueChanged += new DataGridViewCellEventHandler(this.dgvMain_CellValueChanged);
       // 
       // gbDelimiter
       // 

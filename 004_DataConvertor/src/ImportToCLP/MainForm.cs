@@ -7,7 +7,8 @@ namespace ImportToCLP
 {
     /// <summary>
     /// The main window, filled by the price list importer. Its Tag holds the base caption that the
-    /// importer, made once the window is shown and active, puts before the template's name.
+    /// importer, made once the window is shown and active, puts before the template's name. The program
+    /// has no registration, so its importer runs in demo mode.
     /// </summary>
     public class MainForm : Form
     {
@@ -21,7 +22,7 @@ namespace ImportToCLP
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
-            Controls.Add(new SimpleWrapper { Dock = DockStyle.Fill });
+            Controls.Add(new SimpleWrapper { Dock = DockStyle.Fill, DemoMode = true });
         }
     }
 }
