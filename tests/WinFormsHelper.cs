@@ -23,10 +23,11 @@ namespace Tests
 
         /// <summary>
         /// Presses and releases the left mouse button at a point of the control, as the control's own
-        /// mouse handling sees a user's click.
+        /// mouse handling sees a user's click (the press captures the mouse, as the window system's does).
         /// </summary>
         public static void MouseClick(Control control, int x, int y)
         {
+            control.Capture = true;
             foreach (var name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
             {
                 control.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)

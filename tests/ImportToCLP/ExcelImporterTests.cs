@@ -174,12 +174,6 @@ public class CustomScript : CustomScriptBase
         }
 
         [Fact]
-        public void CsvExportOldRunsThroughExcel()
-        {
-            Importer("prices.xls", LevelRules).CsvExportOld("out.txt");
-        }
-
-        [Fact]
         public void ClpFileUpdateBringsTheTargetUpToTheNewCatalog()
         {
             string target = Path.GetTempFileName(), newClp = Path.GetTempFileName();

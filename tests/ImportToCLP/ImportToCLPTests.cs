@@ -164,7 +164,9 @@ namespace Tests.ImportToCLP
                 Assert.Equal("http://shop/a1", products[0].Url);
                 Assert.Equal("a1.jpg", products[0].ImagesGet()["http://img/a1.jpg"]);
                 Assert.Contains("2 products imported", messages.Single());
-                Import(wrapper, out messages);
+                MouseClick(wrapper.cbHasHeader, 5, 5);
+                MouseClick(wrapper.cbHasHeader, 5, 5);
+                Assert.Equal(new[] { "A1", "A2" }, Import(wrapper, out messages).Select(p => p.Art));
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(messages.Single(), "products imported"));
             }
         }
@@ -215,6 +217,13 @@ namespace Tests.ImportToCLP
                 Assert.Equal(1, wrapper.udFirst.Value);
                 Assert.Equal(new object[] { "SYS_PRODUCT_SKU", "SYS_PRODUCT_NAME", "" }, Enumerable.Range(0, 3).Select(c => wrapper.dgvMain[c, 0].Value));
                 Assert.Equal("Утюг", wrapper.dgvMain[1, 2].Value);
+                Assert.Equal(new[] { "A2:Утюг" }, Import(wrapper, out var messages).Select(p => p.Art + ":" + p.Name));
+            }
+            using (var form = new MainForm())
+            {
+                var wrapper = Open(form);
+                AnswerFileDialog(() => wrapper.toolStripTemplateOpen.PerformClick(), template);
+                Assert.Equal(new[] { "A2:Утюг" }, Import(wrapper, out var messages).Select(p => p.Art + ":" + p.Name));
             }
         }
 

@@ -361,6 +361,8 @@ namespace DataConvertor
         // DropDownList lets the user pick only a listed attribute and not type a new one.
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
         cb.DropDownWidth = 250;
+        // Mono's editor does not select the item of the key that the cell holds.
+        cb.SelectedValue = Convert.ToString(this.dgvMain.CurrentCell.Value);
       }
     }
 
@@ -789,6 +791,9 @@ namespace DataConvertor
 
     void RestoreState()
     {
+      // Closes the editor that the current combo opened while it was empty, so it can't write that
+      // choice back over the restored value.
+      this.dgvMain.EndEdit();
       foreach (var cs in _columnSettings)
       {
         try
