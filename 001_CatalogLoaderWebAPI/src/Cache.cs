@@ -45,6 +45,8 @@ namespace CatalogLoaderWebAPI
                     }
                     if (!provSql.GetRootCategory(false, out rootCategory, out error_string))
                     {
+                        string terminate_error;
+                        provSql.Terminate(out terminate_error);
                         throw new Exception(error_string);
                     }
 

@@ -15,12 +15,15 @@ namespace CatalogLoaderWebAPI
         public string ProductAttributes2ImageString(Product product)
         {
             Size size;
-            ImageSizeOfProductGet(product, new Bitmap(1, 1), false, out size);
+            using (Bitmap probe = new Bitmap(1, 1))
+            {
+                ImageSizeOfProductGet(product, probe, false, out size);
+            }
 
-            Bitmap bitmap = new Bitmap(size.Width, size.Height);
-            ImageSizeOfProductGet(product, bitmap, true, out size);
+            using (Bitmap bitmap = new Bitmap(size.Width, size.Height))
             using (MemoryStream memstream = new MemoryStream())
             {
+                ImageSizeOfProductGet(product, bitmap, true, out size);
                 bitmap.Save(memstream, ImageFormat.Jpeg);
                 byte[] imageBytes = memstream.ToArray();
                 return System.Convert.ToBase64String(imageBytes);
@@ -32,15 +35,16 @@ namespace CatalogLoaderWebAPI
             int transparency = 255;
 
             using (SolidBrush b = new SolidBrush(Color.FromArgb(transparency, Color.Cyan)))
+            using (Font wmFont = new Font("Arial", 40))
+            using (StringFormat wmFormat = new StringFormat())// declare format for the string
             {
                 int wmX = bitmap.Width / 2;
-                StringFormat wmFormat = new StringFormat();// declare format for the string
                 wmFormat.LineAlignment = StringAlignment.Center;//align the center of the text to the center of the line 
                 wmFormat.FormatFlags = StringFormatFlags.DirectionVertical;//text will be written vertically 
                 g.DrawString("Sample data. Sample data. Sample data. Sample data. Sample data. Sample data.\r\n" +
 "Sample data. Sample data. Sample data. Sample data. Sample data. Sample data.\r\n" +
 "Sample data. Sample data. Sample data. Sample data. Sample data. Sample data.\r\n" +
-"Sample data. Sample data. Sample data. Sample data. Sample data. Sample data.", new Font("Arial", 40), b,
+"Sample data. Sample data. Sample data. Sample data. Sample data. Sample data.", wmFont, b,
                 wmX, 0, wmFormat);
             }
         }

@@ -104,7 +104,7 @@ namespace CatalogLoaderWebAPI
             try
             {
                 AccessType check_type;
-                if (!Enum.TryParse<AccessType>(accessType.ToString(), true, out check_type))
+                if (!Enum.TryParse<AccessType>(accessType.ToString(), true, out check_type) || !Enum.IsDefined(typeof(AccessType), check_type))
                 {
                     check_type = AccessType.Free;
                 }
@@ -191,7 +191,7 @@ namespace CatalogLoaderWebAPI
             string filePath;
             filePath = Path.Combine(@"d:\", fileName);
 
-            if (File.Exists(filePath) && (!fileName.Contains(".."))) // Check against directory traversal attacks
+            if (IsInsideFolder(filePath, @"d:\") && File.Exists(filePath) && (!fileName.Contains(".."))) // Check against directory traversal attacks and rooted names
             {
                 string contentType = "";
                 WebOperationContext.Current.OutgoingResponse.ContentType = contentType;
@@ -199,7 +199,8 @@ namespace CatalogLoaderWebAPI
             }
             else
             {
-                return File.OpenRead(@"c:\Users\jdoe\Downloads\tomato.ico");
+                WebOperationContext.Current.OutgoingResponse.SetStatusAsNotFound();
+                return null;
             }
         }
     }

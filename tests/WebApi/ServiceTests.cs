@@ -129,16 +129,21 @@ namespace Tests.WebApi
         }
 
         [Fact]
-        public void FileRequestServesFavicon()
+        public void FileRequestServesFaviconAndNoFileOutsideItsFolder()
         {
             File.WriteAllBytes(@"d:\favicon.ico", new byte[] { 7 });
+            string rooted = Path.GetTempFileName();
             try
             {
                 Assert.Equal(new byte[] { 7 }, new WebClient().DownloadData(_service.Url + "FileRequest?file=favicon&extension=ico"));
+                var notFound = Assert.Throws<WebException>(() => new WebClient().DownloadData(_service.Url + "FileRequest?file="
+                    + System.Uri.EscapeDataString(Path.ChangeExtension(rooted, null)) + "&extension=tmp"));
+                Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)notFound.Response).StatusCode);
             }
             finally
             {
                 File.Delete(@"d:\favicon.ico");
+                File.Delete(rooted);
             }
         }
     }
