@@ -209,14 +209,14 @@ namespace CatalogLoaderWebAPIUI
 
         /// <summary>
         /// Marks the Category of every unchecked node, at any depth, as not downloadable. Checked
-        /// nodes are left alone, so a flag cleared earlier is never set back here. Every node's Tag
-        /// is read as CategoryCachedInfo.
+        /// nodes are left alone, so a flag cleared earlier is never set back here. Product nodes
+        /// (Tag is a Product) are skipped.
         /// </summary>
         public void ProcessUserCheckings()
         {
             foreach (System.Windows.Forms.TreeNode node in TreeViewCatalog.Nodes)
             {
-                if (!node.Checked)
+                if (!node.Checked && node.Tag is CategoryCachedInfo)
                 {
                     Category cat = ((CategoryCachedInfo)node.Tag).Category;
                     cat.IsDownloadable = false;
@@ -229,7 +229,7 @@ namespace CatalogLoaderWebAPIUI
         {
             foreach (System.Windows.Forms.TreeNode node in parentNode.Nodes)
             {
-                if (!node.Checked)
+                if (!node.Checked && node.Tag is CategoryCachedInfo)
                 {
                     Category cat = ((CategoryCachedInfo)node.Tag).Category;
                     cat.IsDownloadable = false;

@@ -133,6 +133,7 @@ namespace CatalogLoaderWebAPIUI
             n2v["clientId"] = ClientId;
             n2v["databaseId"] = dbId;
             n2v["categoryId"] = catId;
+            n2v["pageNumber"] = pageNum;
             string url = ServiceMethodUrl("ProductsGet?") + UriParametersGet(n2v);
             string jsonResult = _wc.DownloadString(url);
             objResult = JsonConvert.DeserializeObject<ProductsGetResult>(jsonResult);
@@ -148,6 +149,7 @@ namespace CatalogLoaderWebAPIUI
             n2v["clientId"] = ClientId;
             n2v["databaseId"] = dbId;
             n2v["categoryId"] = catId;
+            n2v["productId"] = prodId;
             string url = ServiceMethodUrl("PriceGet?") + UriParametersGet(n2v);
             string jsonResult = _wc.DownloadString(url);
             objResult = JsonConvert.DeserializeObject<PriceGetResult>(jsonResult);

@@ -161,8 +161,8 @@ namespace CatalogLoaderWebAPIUI
             {
                 if (!cci.SubCategoriesWasLoaded)
                 {
-                    cci.SubCategoriesWasLoaded = true;
                     var ans = _core.CategoriesGet(ActiveDbId, cci.Category.ID);
+                    cci.SubCategoriesWasLoaded = true;
                     foreach (var categoryAns in ans.Items)
                     {
                         cci.Category.AddCategory(categoryAns.Name, categoryAns.Id);
@@ -256,7 +256,7 @@ namespace CatalogLoaderWebAPIUI
         {
             if (e.RowIndex == -1) return;
             string productId = dataGridViewProducts.Rows[e.RowIndex].Cells[SKU_INDEX].Value.ToString();
-            var cellValue = dataGridViewProducts.Rows[e.RowIndex].Cells[EXPORT_INDEX].Value.ToString();
+            var cellValue = Convert.ToString(dataGridViewProducts.Rows[e.RowIndex].Cells[EXPORT_INDEX].Value);
             bool isChecked;
             if (Boolean.TryParse(cellValue, out isChecked))
             {

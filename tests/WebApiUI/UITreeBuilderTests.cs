@@ -53,6 +53,7 @@ namespace Tests.WebApiUI
             var root = ServiceFixture.SampleCatalog();
             var builder = Build(root, "");
             builder.TreeViewCatalog.Nodes[0].Nodes[0].Checked = true;
+            builder.BuildSubCategoryWithProduct(builder.TreeViewCatalog.Nodes[0].Nodes[1], root.GetCategoryList(false)[1].Products);
             builder.ProcessUserCheckings();
             Assert.Equal(new[] { false, true, false }, root.GetCategoryList(false).Select(c => c.IsDownloadable));
         }
