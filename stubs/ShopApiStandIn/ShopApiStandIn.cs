@@ -2,7 +2,7 @@
 // 003_ConnectorCcvShopApi makes and nothing more. It checks each request's x-hash with its own key pair,
 // keeps attributes, attribute values, attribute combinations (with photos) and apps in memory
 // (combinations and apps come from seed.json), pages lists with start and size and a next link,
-// creates on POST, changes only the sent fields on PATCH and answers 404 for an unknown id.
+// creates on POST (a photo only so), changes only the sent fields on PATCH and answers 404 for an unknown id.
 using System;
 using System.IO;
 using System.Linq;
@@ -90,8 +90,13 @@ namespace ShopApiStandIn
                 }
                 return Page(request, ((JArray)_store[collection]).Where(i => (int)i[parentKey] == parentId));
             }
-            if ((m = Regex.Match(path, @"^/api/rest/v1/attributecombinations/(\d+)/attributecombinationsphotos$")).Success)
+            if ((m = Regex.Match(path, @"^/api/rest/v1/attributecombinations/(\d+)/attributecombinationphotos$")).Success)
             {
+                if (method != "POST")
+                {
+                    status = 405;
+                    return null;
+                }
                 var combination = Find("attributecombinations", m.Groups[1].Value);
                 if (combination == null)
                 {

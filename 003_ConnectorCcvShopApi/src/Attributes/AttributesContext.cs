@@ -213,10 +213,10 @@ namespace Connector.CcvShop.Api.Attributes
             // Returns only whether the request succeeded; the reply body is not read.
             var p = new ExecuteParams(connection, lan)
             {
-                Uri = string.Format("/api/rest/v1/attributecombinations/{0}/attributecombinationsphotos", id)
+                Uri = string.Format("/api/rest/v1/attributecombinations/{0}/attributecombinationphotos", id)
                 , Data = Compare.GetChanges(original)
             };
-            var result = await Patch(p);
+            var result = await Post(p);
             return result.Success;
         }
 
