@@ -38,6 +38,7 @@ namespace Tests.ImportToCLP
             var sheet = workbook.CreateSheet("Прайс");
             for (int r = 0; r < rows.Length; r++)
             {
+                if (rows[r] == null) continue;
                 var row = sheet.CreateRow(r);
                 for (int c = 0; c < rows[r].Length; c++)
                 {
@@ -136,6 +137,8 @@ namespace Tests.ImportToCLP
                     Assert.IsType<DataGridViewComboBoxCell>(wrapper.dgvMain[2, 0]);
                     Assert.Equal("Чайник", wrapper.dgvMain[1, 2].Value);
                 }
+                Load(wrapper, Workbook(".xlsx", new[] { new[] { "SKU" }, null, null, new[] { "A1", "Чайник" } }));
+                Assert.Equal(new object[] { "A1", "Чайник" }, new[] { 0, 1 }.Select(c => wrapper.dgvMain[c, 2].Value));
             }
             using (var form = new MainForm())
             {

@@ -42,7 +42,7 @@ namespace DataConvertor
             {
                 try
                 {
-                    var browserRegKey = Registry.LocalMachine.OpenSubKey(item.Key, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ExecuteKey);
+                    using (var browserRegKey = Registry.LocalMachine.OpenSubKey(item.Key, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ExecuteKey))
                     if (browserRegKey != null)
                     {
                         // A missing value yields -1, which counts as needing a change. A value
@@ -75,7 +75,7 @@ namespace DataConvertor
             {
                 try
                 {
-                    var browserRegKey = Registry.LocalMachine.OpenSubKey(item.Key, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.SetValue);
+                    using (var browserRegKey = Registry.LocalMachine.OpenSubKey(item.Key, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.SetValue))
                     if (browserRegKey != null)
                     {
                         // The unchecked cast keeps the bit pattern of the uint, so 0x80000A00 is

@@ -59,7 +59,7 @@ namespace DataConvertor
             int colCount = 0;
 
             // Find out column count.
-            for (int i = 0; i < sheet.PhysicalNumberOfRows; i++)
+            for (int i = 0; i <= sheet.LastRowNum; i++)
             {
                 IRow row = sheet.GetRow(i);
                 if (row != null)

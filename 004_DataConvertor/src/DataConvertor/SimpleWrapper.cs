@@ -475,8 +475,12 @@ namespace DataConvertor
 
     private void tbOther_TextChanged(object sender, EventArgs e)
     {
-      // Typing a custom delimiter selects the Other option.
-      this.rbOther.Checked = true;
+      // Typing a custom delimiter selects the Other option; with Other already selected no
+      // CheckedChanged comes, so the new character is taken here.
+      if (this.rbOther.Checked)
+        rbDelimiter_CheckedChanged(this.rbOther, e);
+      else
+        this.rbOther.Checked = true;
     }
 
     private void btnOpenFileDlg_Click(object sender, EventArgs e)
@@ -604,13 +608,15 @@ namespace DataConvertor
 
     private void toolStripTemplateOpen_Click(object sender, EventArgs e)
     {
-      OpenFileDialog dlg = new OpenFileDialog();
-      dlg.Filter = "*.stpl|*.stpl";
-      if (dlg.ShowDialog() == DialogResult.OK)
+      using (OpenFileDialog dlg = new OpenFileDialog())
       {
-        TemplateOpen(dlg.FileName);
-        // Remembered so that Save writes back to this template.
-        _templateName = dlg.FileName;
+        dlg.Filter = "*.stpl|*.stpl";
+        if (dlg.ShowDialog() == DialogResult.OK)
+        {
+          TemplateOpen(dlg.FileName);
+          // Remembered so that Save writes back to this template.
+          _templateName = dlg.FileName;
+        }
       }
     }
 
@@ -706,8 +712,8 @@ namespace DataConvertor
       // Save writes to the last opened or saved template. With none yet, it falls back to Save As.
       if (!string.IsNullOrEmpty(_templateName))
       {
-        TemplateSave(_templateName);
-        LogView.MsgBoxInfo(@"Шаблон сохранен");
+        if (TemplateSave(_templateName))
+          LogView.MsgBoxInfo(@"Шаблон сохранен");
       }
       else
       {
@@ -715,7 +721,7 @@ namespace DataConvertor
       }
     }
 
-    void TemplateSave(string filePath)
+    bool TemplateSave(string filePath)
     {
       try
       {
@@ -750,23 +756,27 @@ namespace DataConvertor
           var selectedValue = c != null ? Convert.ToString(c.Value) : string.Empty;
           File.AppendAllText(filePath, String.Format("Attribute={0}\r\n", selectedValue));
         }
+        return true;
       }
       catch (Exception ex)
       {
         LogView.MsgBoxStop(ex.Message);
+        return false;
       }
     }
 
     private void toolStripTemplateSaveAs_Click(object sender, EventArgs e)
     {
-      SaveFileDialog dlg = new SaveFileDialog();
-      dlg.Filter = "*.stpl|*.stpl";
-
-      if (dlg.ShowDialog() == DialogResult.OK)
+      using (SaveFileDialog dlg = new SaveFileDialog())
       {
-        TemplateSave(dlg.FileName);
+        dlg.Filter = "*.stpl|*.stpl";
+
+        if (dlg.ShowDialog() == DialogResult.OK)
+        {
+          TemplateSave(dlg.FileName);
+          _templateName = dlg.FileName;
+        }
       }
-      _templateName = dlg.FileName;
     }
 
 

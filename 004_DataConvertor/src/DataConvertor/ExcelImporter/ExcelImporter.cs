@@ -198,16 +198,23 @@ namespace DataConvertor.ExcelImporter
         public void CsvExportOld(string exportToCsvFile)
         {
             var excelAppl = new LateBindingApi.Excel.Application();
-            excelAppl.DisplayAlerts = false;
-            excelAppl.Workbooks.Open(TemplateSettings.ExcelFile);
-            var excelWorkBook0 = excelAppl.Workbooks[1];
-            var exportFoemat = CatalogLoader.Properties.Resources.ExcelCsvExport.Replace(@"d:\test.txt", exportToCsvFile);
-            var scripModule = excelWorkBook0.VBProject.VBComponents.Add(LateBindingApi.VBIDE.Enums.Vbext_ComponentType.vbext_ct_StdModule);
-            scripModule.Name = "MyNewCodeModule";
-            scripModule.CodeModule.InsertLines(1, exportFoemat);            
-            excelAppl.Run("CatalogLoader_ExcelCsvExport");
-            excelWorkBook0.Close();
-            excelAppl.Quit();
+            try
+            {
+                excelAppl.DisplayAlerts = false;
+                excelAppl.Workbooks.Open(TemplateSettings.ExcelFile);
+                var excelWorkBook0 = excelAppl.Workbooks[1];
+                var exportFoemat = CatalogLoader.Properties.Resources.ExcelCsvExport.Replace(@"d:\test.txt", exportToCsvFile);
+                var scripModule = excelWorkBook0.VBProject.VBComponents.Add(LateBindingApi.VBIDE.Enums.Vbext_ComponentType.vbext_ct_StdModule);
+                scripModule.Name = "MyNewCodeModule";
+                scripModule.CodeModule.InsertLines(1, exportFoemat);            
+                excelAppl.Run("CatalogLoader_ExcelCsvExport");
+                excelWorkBook0.Close();
+            }
+            finally
+            {
+                // With DisplayAlerts off, Quit also closes a workbook left open by a failure above.
+                excelAppl.Quit();
+            }
         }
         public override void MainProcess(object[] parameters, out object result)
         {
