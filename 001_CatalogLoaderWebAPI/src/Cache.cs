@@ -36,7 +36,7 @@ namespace CatalogLoaderWebAPI
                     CacheOne cacheOne = new CacheOne();
                     string error_string = "";
 
-                    Category rootCategory = Category.CreateRootCategory();
+                    Category rootCategory;
                     EmbProviderSql provSql = ProjectHelper.CreateNewEmbProviderSql(SQLTypes.SQLite);
                     provSql.ClpFile = GetFullPath(databaseId);
                     if (!provSql.Init(out error_string))

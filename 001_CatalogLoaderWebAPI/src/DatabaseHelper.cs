@@ -58,12 +58,12 @@ namespace CatalogLoaderWebAPI
                     Category cat = cacheOne.Id2Category[categoryId];
                     foreach (KeyValuePair<string, Category> kvp in cat.SubCategories)
                     {
-                        Category retrin_cat = kvp.Value;
+                        Category subCategory = kvp.Value;
                         result.Items.Add(new CategoriesGetResultsItem
                         {
-                            Id = retrin_cat.ID,
-                            Name = retrin_cat.Name,
-                            ParentId = retrin_cat.Parent.ID
+                            Id = subCategory.ID,
+                            Name = subCategory.Name,
+                            ParentId = subCategory.Parent.ID
                         });
                     }
                 }

@@ -53,13 +53,13 @@ namespace CatalogLoaderWebAPI
         Graphics g;
         float y = 0.0f;
 
-        private void ImageSizeOfProductGet(Product product, Bitmap bitmap, bool watermartAdd, out Size size)
+        private void ImageSizeOfProductGet(Product product, Bitmap bitmap, bool watermarkAdd, out Size size)
         {
             y = 0.0f;
             using (g = Graphics.FromImage(bitmap)) // Don't forget this using!
             {
                 g.FillRegion(Brushes.LightGray, new Region(new Rectangle(0, 0, bitmap.Width, bitmap.Height)));
-                if (watermartAdd)
+                if (watermarkAdd)
                 {
                     WatermarkAdd(bitmap);
                 }

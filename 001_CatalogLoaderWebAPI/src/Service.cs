@@ -120,14 +120,13 @@ namespace CatalogLoaderWebAPI
         //--------------------------------------------------------
         public static string ImageCacheUrlGet(string databaseId, string categoryId, string productId, string imageIndex)
         {
-            string productImageRelative = Path.Combine(Path.Combine(Properties.Settings.Default.DataFolder, "ImageStorage"), databaseId);
-            string productImageFolder = productImageRelative;
+            string productImageFolder = Path.Combine(Path.Combine(Properties.Settings.Default.DataFolder, "ImageStorage"), databaseId);
 
-            foreach (char character in categoryId.ToCharArray())
+            foreach (char character in categoryId)
             {
                 productImageFolder = Path.Combine(productImageFolder, "c" + character);
             }
-            for (int i = 0; i < productId.ToCharArray().Length - 1; i++)
+            for (int i = 0; i < productId.Length - 1; i++)
             {
                 char character = productId[i];
                 productImageFolder = Path.Combine(productImageFolder, character.ToString());
@@ -139,10 +138,10 @@ namespace CatalogLoaderWebAPI
         public static void FoldersCreateIfNotExists(string filePath)
         {
             string currentDir = Path.GetPathRoot(filePath);
-            string[] folders_da = filePath.Split('\\');
-            for (int i = 1; i < folders_da.Length - 1; i++)
+            string[] folders = filePath.Split('\\');
+            for (int i = 1; i < folders.Length - 1; i++)
             {
-                currentDir = Path.Combine(currentDir, folders_da[i]);
+                currentDir = Path.Combine(currentDir, folders[i]);
                 if (!Directory.Exists(currentDir))
                 {
                     Directory.CreateDirectory(currentDir);
@@ -152,14 +151,13 @@ namespace CatalogLoaderWebAPI
 
         public Stream ProductImageGet(string databaseId, string categoryId, string productId, string imageIndex)
         {
-            string fileImage64Path = ImageCacheUrlGet(databaseId, categoryId, productId, imageIndex);
+            string imagePath = ImageCacheUrlGet(databaseId, categoryId, productId, imageIndex);
             string imageStorageFolder = Path.Combine(Properties.Settings.Default.DataFolder, "ImageStorage");
 
-            if (IsInsideFolder(fileImage64Path, imageStorageFolder) && File.Exists(fileImage64Path))
+            if (IsInsideFolder(imagePath, imageStorageFolder) && File.Exists(imagePath))
             {
-                string contentType = "image/jpeg";
-                WebOperationContext.Current.OutgoingResponse.ContentType = contentType;
-                return File.OpenRead(fileImage64Path); // returns a FileStream
+                WebOperationContext.Current.OutgoingResponse.ContentType = "image/jpeg";
+                return File.OpenRead(imagePath); // returns a FileStream
             }
             return null;
         }
@@ -188,13 +186,11 @@ namespace CatalogLoaderWebAPI
             if (!String.IsNullOrEmpty(extension))
                 fileName = fileName + "." + extension;
 
-            string filePath;
-            filePath = Path.Combine(@"d:\", fileName);
+            string filePath = Path.Combine(@"d:\", fileName);
 
             if (IsInsideFolder(filePath, @"d:\") && File.Exists(filePath) && (!fileName.Contains(".."))) // Check against directory traversal attacks and rooted names
             {
-                string contentType = "";
-                WebOperationContext.Current.OutgoingResponse.ContentType = contentType;
+                WebOperationContext.Current.OutgoingResponse.ContentType = "";
                 return File.OpenRead(filePath); // returns a FileStream
             }
             else
