@@ -56,11 +56,11 @@ namespace CatalogLoaderWebAPIUI
         {
             foreach (var categ in parentCt.SubCategories.Values)
             {
-                TreeNode node2 = node.Nodes.Add(categ.Name);
-                node2.Tag = new CategoryCachedInfo { Category = categ, SubCategoriesWasLoaded = false };
-                node2.ToolTipText = string.Format("ID: {0}", categ.ID);
+                TreeNode subNode = node.Nodes.Add(categ.Name);
+                subNode.Tag = new CategoryCachedInfo { Category = categ, SubCategoriesWasLoaded = false };
+                subNode.ToolTipText = string.Format("ID: {0}", categ.ID);
 
-                BuildSubCategory(categ, node2);
+                BuildSubCategory(categ, subNode);
             }
         }
 
@@ -72,9 +72,9 @@ namespace CatalogLoaderWebAPIUI
         {
             foreach (var item in products)
             {
-                TreeNode node2 = treeNode.Nodes.Add(item.Name);
-                node2.Tag = item;
-                node2.ToolTipText = string.Format("ID: {0}", item.ID);
+                TreeNode productNode = treeNode.Nodes.Add(item.Name);
+                productNode.Tag = item;
+                productNode.ToolTipText = string.Format("ID: {0}", item.ID);
             }
         }
 

@@ -30,11 +30,10 @@ namespace CatalogLoaderWebAPIUI
             _wc.Encoding = Encoding.UTF8;
         }
 
-        private string UrlCompose(string u1, string u2)
+        private string UrlCompose(string baseUrl, string path)
         {
-            if (!u1.EndsWith("/")) u1 += "/";
-            string result = u1 + u2;
-            return result;
+            if (!baseUrl.EndsWith("/")) baseUrl += "/";
+            return baseUrl + path;
         }
 
         private string ServiceMethodUrl(string method)
@@ -44,7 +43,7 @@ namespace CatalogLoaderWebAPIUI
 
         public DatabasesGetResult DataBasesGet()
         {
-            DatabasesGetResult objResult = new DatabasesGetResult();
+            DatabasesGetResult objResult;
             Init();
             // The trailing "?" lets query parameters be appended directly after it.
             string jsonResult = _wc.DownloadString(ServiceMethodUrl("DatabasesGet?"));
@@ -185,7 +184,7 @@ namespace CatalogLoaderWebAPIUI
             product.Art = item.Art;
             // Only the exact string "1" counts as available. Anything else, including null, gives
             // false.
-            product.Available = (item.Available == "1" ? 1 : 0) == 1;
+            product.Available = item.Available == "1";
             product.Currency = item.Currency;
             product.FullDescription = item.FullDescription;
             product.MNP = item.MNP;

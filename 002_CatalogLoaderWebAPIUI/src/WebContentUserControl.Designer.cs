@@ -52,7 +52,7 @@ namespace CatalogLoaderWebAPIUI
             this.uIDataSet = new CatalogLoaderWebAPIUI.UIDataSet();
             this.contextMenuStripDataGrid = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.selectAllForExportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.productPageShowТовараToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.productPageShowToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripButtonSelectAll = new System.Windows.Forms.ToolStripButton();
             this.panelTop.SuspendLayout();
             this.toolStrip.SuspendLayout();
@@ -281,7 +281,7 @@ namespace CatalogLoaderWebAPIUI
             // 
             this.contextMenuStripDataGrid.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.selectAllForExportToolStripMenuItem,
-            this.productPageShowТовараToolStripMenuItem});
+            this.productPageShowToolStripMenuItem});
             this.contextMenuStripDataGrid.Name = "contextMenuStripDataGrid";
             this.contextMenuStripDataGrid.Size = new System.Drawing.Size(255, 48);
             // 
@@ -292,12 +292,12 @@ namespace CatalogLoaderWebAPIUI
             this.selectAllForExportToolStripMenuItem.Text = "Выделить все \\ Снять выделение";
             this.selectAllForExportToolStripMenuItem.Click += new System.EventHandler(this.selectAllForExportToolStripMenuItem_Click);
             // 
-            // productPageShowТовараToolStripMenuItem
+            // productPageShowToolStripMenuItem
             // 
-            this.productPageShowТовараToolStripMenuItem.Name = "productPageShowТовараToolStripMenuItem";
-            this.productPageShowТовараToolStripMenuItem.Size = new System.Drawing.Size(254, 22);
-            this.productPageShowТовараToolStripMenuItem.Text = "Показать карточку товара";
-            this.productPageShowТовараToolStripMenuItem.Click += new System.EventHandler(this.productPageShowТовараToolStripMenuItem_Click);
+            this.productPageShowToolStripMenuItem.Name = "productPageShowToolStripMenuItem";
+            this.productPageShowToolStripMenuItem.Size = new System.Drawing.Size(254, 22);
+            this.productPageShowToolStripMenuItem.Text = "Показать карточку товара";
+            this.productPageShowToolStripMenuItem.Click += new System.EventHandler(this.productPageShowToolStripMenuItem_Click);
             // 
             // toolStripButtonSelectAll
             // 
@@ -359,7 +359,7 @@ namespace CatalogLoaderWebAPIUI
         public System.Windows.Forms.TreeView treeViewCategories;
         private System.Windows.Forms.ContextMenuStrip contextMenuStripDataGrid;
         private System.Windows.Forms.ToolStripMenuItem selectAllForExportToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem productPageShowТовараToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem productPageShowToolStripMenuItem;
         private System.Windows.Forms.ToolStripButton toolStripButtonSelectAll;
     }
 }

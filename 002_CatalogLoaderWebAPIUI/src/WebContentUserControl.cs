@@ -105,8 +105,7 @@ namespace CatalogLoaderWebAPIUI
             {
                 if (dataGridViewProducts.SelectedRows.Count > 0)
                 {
-                    var categoryId = dataGridViewProducts.SelectedRows[0].Cells[SKU_INDEX].Value.ToString();
-                    return categoryId;
+                    return dataGridViewProducts.SelectedRows[0].Cells[SKU_INDEX].Value.ToString();
                 }
                 else
                     return "";
@@ -427,8 +426,7 @@ namespace CatalogLoaderWebAPIUI
             if (dataGridViewProducts.Rows.Count == 0) return;
 
             var row0 = dataGridViewProducts.Rows[0];
-            var isSelect = true;
-            isSelect = !Convert.ToBoolean(row0.Cells[EXPORT_INDEX].Value);
+            var isSelect = !Convert.ToBoolean(row0.Cells[EXPORT_INDEX].Value);
 
             foreach (DataGridViewRow row in dataGridViewProducts.Rows)
             {
@@ -442,7 +440,7 @@ namespace CatalogLoaderWebAPIUI
             RowsExportSelectAll();
          }
 
-        private void productPageShowТовараToolStripMenuItem_Click(object sender, EventArgs e)
+        private void productPageShowToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ProductPageShow();
         }
