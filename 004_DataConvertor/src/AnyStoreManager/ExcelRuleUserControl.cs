@@ -16,12 +16,12 @@ namespace AnyStoreManager
         /// </summary>
         public void Init()
         {
-            List<string> welks = CatalogLoader.GrabberSettings.AdditionalWelknownAttributes();
+            List<string> attributes = CatalogLoader.GrabberSettings.AdditionalWelknownAttributes();
             // An empty entry goes first, so the initial selection is blank rather than a real
             // attribute.
-            welks.Insert(0, "");
+            attributes.Insert(0, "");
             comboBoxAttribute.SuspendLayout();
-            comboBoxAttribute.Items.AddRange(welks.ToArray());
+            comboBoxAttribute.Items.AddRange(attributes.ToArray());
             if (comboBoxAttribute.Items.Count > 0)
                 comboBoxAttribute.SelectedIndex = 0;
             comboBoxAttribute.ResumeLayout();

@@ -16,15 +16,15 @@ namespace DataConvertor
         {
             string[] names = new string[] { @"SOFTWARE\Classes\Excel.Sheet.12", @"SOFTWARE\Classes\Excel.SheetMacroEnabled.12", @"SOFTWARE\Classes\Excel.SheetBinaryMacroEnabled.12" };
             Dictionary<string, UInt32> dict = new Dictionary<string, uint>();
-            foreach (string dllName in names)
+            foreach (string keyName in names)
             {
                 // Every name in the list contains "Excel", so each key is paired with 0x80000A00.
-                if (dllName.Contains("Word"))
-                    dict.Add(dllName, 0x80000024);
-                else if (dllName.Contains("Excel"))
-                    dict.Add(dllName, 0x80000A00);
+                if (keyName.Contains("Word"))
+                    dict.Add(keyName, 0x80000024);
+                else if (keyName.Contains("Excel"))
+                    dict.Add(keyName, 0x80000A00);
                 else
-                    dict.Add(dllName, 0x800000A0);
+                    dict.Add(keyName, 0x800000A0);
             }
             return dict;
         }

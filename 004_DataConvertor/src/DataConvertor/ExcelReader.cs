@@ -19,14 +19,13 @@ namespace DataConvertor
         /// with "Excel 8.0" and IMEX=1. Single quotes in the path are doubled because Data Source
         /// is quoted, e.g. a'b.xls becomes 'a''b.xls'.
         /// </summary>
-        private static string ConnectionStringGet(string fileName, bool withHedaer = false)
+        private static string ConnectionStringGet(string fileName, bool withHeader = false)
         {
             // Only .xlsx selects ACE. Extensions such as .xlsm fall to the Jet branch.
             bool isOpenXml = Path.GetExtension(fileName).ToLower() == ".xlsx";
 
-            string hdr = withHedaer ? "YES" : "NO";
-            string strConn = $@"Provider={(isOpenXml ? "Microsoft.ACE.OLEDB.11.0" : "Microsoft.Jet.OLEDB.4.0")};Data Source='{fileName.Replace("'", "''")}';Extended Properties=""{(isOpenXml ? "Excel 12.0 Xml" : "Excel 8.0")};HDR={hdr}{(isOpenXml ? "" : ";IMEX=1;")}""" ?? "";
-            return strConn;
+            string hdr = withHeader ? "YES" : "NO";
+            return $@"Provider={(isOpenXml ? "Microsoft.ACE.OLEDB.11.0" : "Microsoft.Jet.OLEDB.4.0")};Data Source='{fileName.Replace("'", "''")}';Extended Properties=""{(isOpenXml ? "Excel 12.0 Xml" : "Excel 8.0")};HDR={hdr}{(isOpenXml ? "" : ";IMEX=1;")}""";
         }
 
         public static DataTable GetDataTable(string fileName, bool returnAllData)
@@ -35,8 +34,8 @@ namespace DataConvertor
             // stream is closed once the table is built.
             using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                string extention = Path.GetExtension(fileName).ToLower();
-                return GetDataTable(fs, returnAllData, extention);
+                string extension = Path.GetExtension(fileName).ToLower();
+                return GetDataTable(fs, returnAllData, extension);
             }
         }
 
@@ -44,16 +43,16 @@ namespace DataConvertor
         /// The extension must be exactly ".xls" or ".xlsx", compared case-sensitively; anything
         /// else throws FileLoadException. The file overload lowercases it first.
         /// </summary>
-        public static DataTable GetDataTable(Stream stream, bool returnAllData, string extention = ".xls")
+        public static DataTable GetDataTable(Stream stream, bool returnAllData, string extension = ".xls")
         {
             IWorkbook workbook = null;
 
-            if (extention.Equals(".xlsx"))
+            if (extension.Equals(".xlsx"))
                 workbook = new XSSFWorkbook(stream);
-            else if (extention.Equals(".xls"))
+            else if (extension.Equals(".xls"))
                 workbook = new HSSFWorkbook(stream);
             else
-                throw new FileLoadException(string.Format("Создание базы данных из '{0}' не поддерживается!", extention));
+                throw new FileLoadException(string.Format("Создание базы данных из '{0}' не поддерживается!", extension));
 
             ISheet sheet = workbook.GetSheetAt(0);
             int colCount = 0;
@@ -63,7 +62,7 @@ namespace DataConvertor
             {
                 IRow row = sheet.GetRow(i);
                 if (row != null)
-                    colCount = Math.Max(colCount, (int)row.LastCellNum);
+                    colCount = Math.Max(colCount, row.LastCellNum);
             }
             // Row 0 supplies the column names and is also copied below as the first data row.
             // Header texts must be distinct, or Columns.Add throws.
@@ -82,7 +81,7 @@ namespace DataConvertor
                 // Empty names get DataTable's default names, Column1, Column2, and so on.
                 table.Columns.Add(columnName ?? "");
             }
-            // Fill table rows with cesh data.
+            // Fill table rows with sheet data.
             var rowIter = sheet.GetRowEnumerator();
             // The enumerator visits only rows present in the file, so blank rows produce no
             // DataRow.
@@ -93,11 +92,11 @@ namespace DataConvertor
                 if (!returnAllData && table.Rows.Count >= 100)
                     break;
                 DataRow newRow = table.NewRow();
-                IRow cshRow = rowIter.Current as IRow;
+                IRow sheetRow = rowIter.Current as IRow;
 
                 for (int j = 0; j < colCount; j++)
                 {
-                    ICell cell = cshRow.GetCell(j);
+                    ICell cell = sheetRow.GetCell(j);
                     string val = CellValueGet(cell);
 
                     if (cell != null)

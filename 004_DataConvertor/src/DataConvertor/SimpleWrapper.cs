@@ -81,16 +81,16 @@ namespace DataConvertor
       set { _delimiter = value; }
     }
 
-    private bool _ModeIsExcel = false;
+    private bool _modeIsExcel = false;
     public bool ModeIsExcel
     {
-      get { return _ModeIsExcel; }
+      get { return _modeIsExcel; }
       set
       {
-        _ModeIsExcel = value;
+        _modeIsExcel = value;
         // Setting true hides the CSV-only controls and the run and results buttons. Setting false
         // does not show them again.
-        if (_ModeIsExcel)
+        if (_modeIsExcel)
         {
           this.labelFileName.Text = "Excel";
           this.btnLoadFile.Visible = false;
@@ -136,19 +136,19 @@ namespace DataConvertor
        string[] encodingNames = {"windows-1251","utf-8", "utf-16", };
        foreach (var name in encodingNames)
        {
-         var z = Encoding.GetEncoding(name);
-         this.cbEncoding.Items.Add(new CbItem(z.EncodingName, z));
+         var encoding = Encoding.GetEncoding(name);
+         this.cbEncoding.Items.Add(new CbItem(encoding.EncodingName, encoding));
        }
 
       this.cbEncoding.Items.Add(new CbItem("Unicode(UTF-8 без BOM)", new UTF8Encoding(false)));
 
       foreach (var encodingInfo in Encoding.GetEncodings())
       {
-        var z = Encoding.GetEncoding(encodingInfo.Name);
-        var  m = new CbItem(z.EncodingName, z);
-        if (!this.cbEncoding.Items.Contains(m))
+        var encoding = Encoding.GetEncoding(encodingInfo.Name);
+        var item = new CbItem(encoding.EncodingName, encoding);
+        if (!this.cbEncoding.Items.Contains(item))
         {
-          this.cbEncoding.Items.Add(m);
+          this.cbEncoding.Items.Add(item);
         }
       }
       
@@ -188,9 +188,7 @@ namespace DataConvertor
 
       try
       {
-        DataTable dt;
-
-        dt = TableRead(fileName, false);
+        DataTable dt = TableRead(fileName, false);
 
         if (dt == null) return;
 
@@ -208,16 +206,16 @@ namespace DataConvertor
             dgvMain[c, r].Value = dt.Rows[r - 1][c].ToString();
           }
 
-        DataGridViewComboBoxCell _firstCbr = null;
+        DataGridViewComboBoxCell firstComboCell = null;
 
         for (var col = 0; col < dgvMain.ColumnCount; col++)
         {
           dgvMain.Columns[col].SortMode=DataGridViewColumnSortMode.NotSortable;
           dgvMain.Columns[col].Name = dt.Columns[col].ColumnName;
           var cbAttrNameCol = new DataGridViewComboBoxCell();
-          if (_firstCbr == null)
+          if (firstComboCell == null)
           {
-            _firstCbr = cbAttrNameCol;
+            firstComboCell = cbAttrNameCol;
           }
 
           DataTable tbl = new DataTable();
@@ -266,7 +264,7 @@ namespace DataConvertor
         // The grid took (0, 0) as its current cell before row 0 got its combo boxes, and Mono keeps
         // that old cell as the current one, so the first combo is made current anew.
         dgvMain.CurrentCell = null;
-        dgvMain.CurrentCell = _firstCbr;
+        dgvMain.CurrentCell = firstComboCell;
 
         this.dgvMain.AutoResizeColumns();
         foreach (DataGridViewColumn c in this.dgvMain.Columns)
@@ -288,7 +286,7 @@ namespace DataConvertor
         if (wasLoaded) RestoreState();
 
         //Всплыание фокуса на имени атрибута
-        if (_firstCbr != null)
+        if (firstComboCell != null)
         {
           // Posted through BeginInvoke so it runs after OpenFile returns and the grid has its
           // final columns and cells.
@@ -330,16 +328,15 @@ namespace DataConvertor
 
     Dictionary<string, string> UserField2CatalogLoaderFieldName()
     {
-      Dictionary<string, string> _clpFieldNames = new Dictionary<string, string>();
+      Dictionary<string, string> clpFieldNames = new Dictionary<string, string>();
       foreach (var wellKnowAttr in GrabberSettings.AdditionalWelknownAttributes())
       {
-        _clpFieldNames[wellKnowAttr] = wellKnowAttr;
+        clpFieldNames[wellKnowAttr] = wellKnowAttr;
       }
 
       // A non-null WellKnownColumns replaces the built-in list entirely. The built-in list maps
       // each attribute name to itself.
-      var dest = this.WellKnownColumns == null ? _clpFieldNames : this.WellKnownColumns;
-      return dest;
+      return this.WellKnownColumns == null ? clpFieldNames : this.WellKnownColumns;
     }
 
     private void dgvMain_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -494,7 +491,7 @@ namespace DataConvertor
       using (OpenFileDialog dlg = new OpenFileDialog())
       {
         dlg.Filter =
-          ModeIsExcel == true
+          ModeIsExcel
               ? "Excel|*.xls*"
               : "Excel & Csv|*.xls*;*.csv|All files|*.*";
 
@@ -544,7 +541,7 @@ namespace DataConvertor
           this.dgvMain.Rows[r].DefaultCellStyle.BackColor = Color.Yellow;
     }
 
-    private void udFirst_Click(object sender, EventArgs e)
+    private void udFirst_ValueChanged(object sender, EventArgs e)
     {
       SetColor((int) (sender as NumericUpDown).Value);
     }
@@ -571,23 +568,23 @@ namespace DataConvertor
         SaveState();
         if (_columnSettings.Count > 0)
         {
-          bool _isReady = false;
+          bool isReady = false;
 
           // A price update needs one column mapped to SKU and one mapped to price. A catalog
           // import needs only a column mapped to the product name.
           if (PriceUpdaterIsRun)
           {
-            var _priceExist = _columnSettings.Any(columnSetting => columnSetting.Attribute == SYS_PRODUCT_ART);
-            var _skuExist = _columnSettings.Any(columnSetting => columnSetting.Attribute == SYS_PRODUCT_PRICE);
+            var skuExists = _columnSettings.Any(columnSetting => columnSetting.Attribute == SYS_PRODUCT_ART);
+            var priceExists = _columnSettings.Any(columnSetting => columnSetting.Attribute == SYS_PRODUCT_PRICE);
 
-            _isReady = _priceExist && _skuExist;
+            isReady = skuExists && priceExists;
           }
           else
           {
-            _isReady = _columnSettings.Any(columnSetting => columnSetting.Attribute == "SYS_PRODUCT_NAME");
+            isReady = _columnSettings.Any(columnSetting => columnSetting.Attribute == "SYS_PRODUCT_NAME");
           }
 
-          if (!_isReady)
+          if (!isReady)
           {
             LogView.MsgBoxInfo(SimpleWrapperResource.ProductNameIsEmpty);
             return;
@@ -646,9 +643,9 @@ namespace DataConvertor
 
           if (ruleText.StartsWith(@"Rule"))
           {
-            var csl = new ColumnSetting();
-            StringArrayLoader.LoadFromLines(ruleLines, csl);
-            _columnSettings.Add(csl);
+            var columnSetting = new ColumnSetting();
+            StringArrayLoader.LoadFromLines(ruleLines, columnSetting);
+            _columnSettings.Add(columnSetting);
           }
           else if (ruleText.StartsWith(@"Settings"))
           {
@@ -834,7 +831,7 @@ namespace DataConvertor
       Start();
     }
 
-    private void button1_Click(object sender, EventArgs e)
+    private void buttonOpenFolderResults_Click(object sender, EventArgs e)
     {
       ProjectHelperCommon.ExportFolderUIOpen();
     }
@@ -1048,7 +1045,7 @@ namespace DataConvertor
       resources.ApplyResources(this.udFirst, "udFirst");
       this.udFirst.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
       this.udFirst.Name = "udFirst";
-      this.udFirst.ValueChanged += new EventHandler(this.udFirst_Click);
+      this.udFirst.ValueChanged += new EventHandler(this.udFirst_ValueChanged);
       // 
       // label5
       // 
@@ -1121,7 +1118,7 @@ namespace DataConvertor
       resources.ApplyResources(this.buttonOpenFolderResults, "buttonOpenFolderResults");
       this.buttonOpenFolderResults.Name = "buttonOpenFolderResults";
       this.buttonOpenFolderResults.UseVisualStyleBackColor = true;
-      this.buttonOpenFolderResults.Click += new EventHandler(this.button1_Click);
+      this.buttonOpenFolderResults.Click += new EventHandler(this.buttonOpenFolderResults_Click);
       // 
       // toolStripTemplateOpen
       // 

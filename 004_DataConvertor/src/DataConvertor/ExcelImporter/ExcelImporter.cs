@@ -187,12 +187,12 @@ namespace DataConvertor.ExcelImporter
 
         public void CsvExport(string exportToCsvFile)
         {
-            var enh = new ExcelNpoiHelper1();
-            enh.m_ti = m_ti;
-            enh.ExcelFile = TemplateSettings.ExcelFile;
-            enh.ExcelFileDump = exportToCsvFile;
+            var npoiHelper = new ExcelNpoiHelper1();
+            npoiHelper.m_ti = m_ti;
+            npoiHelper.ExcelFile = TemplateSettings.ExcelFile;
+            npoiHelper.ExcelFileDump = exportToCsvFile;
             object result;
-            enh.MainProcess(null, out result);
+            npoiHelper.MainProcess(null, out result);
         }
 
         public void CsvExportOld(string exportToCsvFile)
@@ -202,13 +202,13 @@ namespace DataConvertor.ExcelImporter
             {
                 excelAppl.DisplayAlerts = false;
                 excelAppl.Workbooks.Open(TemplateSettings.ExcelFile);
-                var excelWorkBook0 = excelAppl.Workbooks[1];
-                var exportFoemat = CatalogLoader.Properties.Resources.ExcelCsvExport.Replace(@"d:\test.txt", exportToCsvFile);
-                var scripModule = excelWorkBook0.VBProject.VBComponents.Add(LateBindingApi.VBIDE.Enums.Vbext_ComponentType.vbext_ct_StdModule);
-                scripModule.Name = "MyNewCodeModule";
-                scripModule.CodeModule.InsertLines(1, exportFoemat);            
+                var excelWorkBook = excelAppl.Workbooks[1];
+                var exportMacro = CatalogLoader.Properties.Resources.ExcelCsvExport.Replace(@"d:\test.txt", exportToCsvFile);
+                var scriptModule = excelWorkBook.VBProject.VBComponents.Add(LateBindingApi.VBIDE.Enums.Vbext_ComponentType.vbext_ct_StdModule);
+                scriptModule.Name = "MyNewCodeModule";
+                scriptModule.CodeModule.InsertLines(1, exportMacro);            
                 excelAppl.Run("CatalogLoader_ExcelCsvExport");
-                excelWorkBook0.Close();
+                excelWorkBook.Close();
             }
             finally
             {
@@ -246,7 +246,7 @@ namespace DataConvertor.ExcelImporter
                     _excelOneRowLoader.Columns = new List<string>();
 
                     // - волшебно получаем значения
-                    bool IsProperRow = false;
+                    bool isProperRow = false;
                     for (int i = 0; i < _csvReader._csvReader.FieldCount; i++)
                     {
                         string val;
@@ -258,17 +258,16 @@ namespace DataConvertor.ExcelImporter
                     }
 
                     _excelOneRowLoader.Analyse();
-                    IsProperRow = false;                    
 
                     // = обработаем
                     if (_excelOneRowLoader.IsCategory) // обработаем категорию
                     {
-                        IsProperRow =true;
+                        isProperRow =true;
                         CategoryActiveSet();
                     }
                     if (_excelOneRowLoader.IsProduct) // обработаем продукт
                     {
-                        IsProperRow = true;
+                        isProperRow = true;
 
                         RunScript();
                         
@@ -287,7 +286,7 @@ namespace DataConvertor.ExcelImporter
                         }
                     }
 
-                    if (!IsProperRow)
+                    if (!isProperRow)
                     {
                         m_ti.AddLogError("Unknown row", _excelOneRowLoader.ActiveRow.ToString());
                     }                    

@@ -7,6 +7,6 @@ namespace DataConvertor.ExcelImporter
         /// <summary>
         /// The row's cell descriptions already read, by "row_column".
         /// </summary>
-        private Dictionary<string, ExcelCellTemplateEntry> _v2R;
+        private Dictionary<string, ExcelCellTemplateEntry> _key2Cell;
     }
 }

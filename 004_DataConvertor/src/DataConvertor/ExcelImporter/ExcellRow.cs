@@ -15,11 +15,7 @@ namespace DataConvertor.ExcelImporter
 
         public override string ToString()
         {
-            string result = "";
-
-            result = string.Format("Row: {0}. {1}", Idx, result);
-
-            return result;
+            return string.Format("Row: {0}. ", Idx);
         }
 
         public bool Check(ExcelCellTemplateEntry cellTemplate, List<string> columns, out string cellTextVal)
@@ -28,23 +24,23 @@ namespace DataConvertor.ExcelImporter
             ExcelCellTemplateEntry cell = null;
 
             var key = String.Format("{0}_{1}", Idx, cellTemplate.Column);
-            if (_v2R.ContainsKey(key)) // такое уже было
+            if (_key2Cell.ContainsKey(key)) // такое уже было
             {
-                cell = _v2R[key];
+                cell = _key2Cell[key];
             }
             else // новое считали и сохранили
             {
                 cell = ExcelCellTemplateEntry.ReadExcelCellTemplateEntryFromCsv(cellTemplate.Column, columns);                
-                _v2R[key] = cell;
+                _key2Cell[key] = cell;
             }           
             if (cellTemplate.IsTheSame(cell)) // подходящая строка
             {
                 OutlineLevel = cell.Outline;
 
-                var vaText = ReadValue(columns, cellTemplate.Column - 1);
-                if (vaText != null)
+                var text = ReadValue(columns, cellTemplate.Column - 1);
+                if (text != null)
                 {
-                    cellTextVal = vaText.ToString();
+                    cellTextVal = text;
                 }
                 if(!string.IsNullOrEmpty(cellTextVal))
                 {
@@ -73,7 +69,7 @@ namespace DataConvertor.ExcelImporter
         public ExcellRow()
         {
             Idx = 1;
-            _v2R = new Dictionary<string, ExcelCellTemplateEntry>();
+            _key2Cell = new Dictionary<string, ExcelCellTemplateEntry>();
             OutlineLevel = long.MinValue;
         }
     }
