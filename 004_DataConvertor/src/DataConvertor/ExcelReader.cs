@@ -34,8 +34,8 @@ namespace DataConvertor
             // stream is closed once the table is built.
             using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                string extension = Path.GetExtension(fileName).ToLower();
-                return GetDataTable(fs, returnAllData, extension);
+                string extention = Path.GetExtension(fileName).ToLower();
+                return GetDataTable(fs, returnAllData, extention);
             }
         }
 
@@ -43,16 +43,16 @@ namespace DataConvertor
         /// The extension must be exactly ".xls" or ".xlsx", compared case-sensitively; anything
         /// else throws FileLoadException. The file overload lowercases it first.
         /// </summary>
-        public static DataTable GetDataTable(Stream stream, bool returnAllData, string extension = ".xls")
+        public static DataTable GetDataTable(Stream stream, bool returnAllData, string extention = ".xls")
         {
             IWorkbook workbook = null;
 
-            if (extension.Equals(".xlsx"))
+            if (extention.Equals(".xlsx"))
                 workbook = new XSSFWorkbook(stream);
-            else if (extension.Equals(".xls"))
+            else if (extention.Equals(".xls"))
                 workbook = new HSSFWorkbook(stream);
             else
-                throw new FileLoadException(string.Format("Создание базы данных из '{0}' не поддерживается!", extension));
+                throw new FileLoadException(string.Format("Создание базы данных из '{0}' не поддерживается!", extention));
 
             ISheet sheet = workbook.GetSheetAt(0);
             int colCount = 0;

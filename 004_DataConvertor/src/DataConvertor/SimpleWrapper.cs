@@ -81,16 +81,16 @@ namespace DataConvertor
       set { _delimiter = value; }
     }
 
-    private bool _modeIsExcel = false;
+    private bool _ModeIsExcel = false;
     public bool ModeIsExcel
     {
-      get { return _modeIsExcel; }
+      get { return _ModeIsExcel; }
       set
       {
-        _modeIsExcel = value;
+        _ModeIsExcel = value;
         // Setting true hides the CSV-only controls and the run and results buttons. Setting false
         // does not show them again.
-        if (_modeIsExcel)
+        if (_ModeIsExcel)
         {
           this.labelFileName.Text = "Excel";
           this.btnLoadFile.Visible = false;
